@@ -289,7 +289,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement.m_resItem;
@@ -306,7 +305,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement.m_resItem;
@@ -462,7 +460,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement2.m_resItem;
@@ -479,7 +476,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement2.m_resItem;
@@ -622,7 +618,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement3.m_resItem;
@@ -639,7 +634,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement3.m_resItem;
@@ -1031,7 +1025,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement.m_resItem;
@@ -1048,7 +1041,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement.m_resItem;
@@ -1194,7 +1186,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement2.m_resItem;
@@ -1211,7 +1202,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement2.m_resItem;
@@ -1348,7 +1338,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement3.m_resItem;
@@ -1365,7 +1354,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement3.m_resItem;
@@ -1622,7 +1610,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement.m_resItem;
@@ -1639,7 +1626,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement.m_resItem;
@@ -1784,7 +1770,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement2.m_resItem;
@@ -1801,7 +1786,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement2.m_resItem;
@@ -1938,7 +1922,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement3.m_resItem;
@@ -1955,7 +1938,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement3.m_resItem;
@@ -2212,7 +2194,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement.m_resItem;
@@ -2229,7 +2210,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement.m_resItem;
@@ -2374,7 +2354,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement2.m_resItem;
@@ -2391,7 +2370,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement2.m_resItem;
@@ -2528,7 +2506,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement3.m_resItem;
@@ -2545,7 +2522,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement3.m_resItem;
@@ -2836,7 +2812,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement.m_resItem;
@@ -2853,7 +2828,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement.m_resItem;
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement.m_resItem;
@@ -3000,7 +2974,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement2.m_resItem;
@@ -3017,7 +2990,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement2.m_resItem;
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement2.m_resItem;
@@ -3154,7 +3126,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL3 == null)
                                         {
-                                            C0rIPL3 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL3 = requirement3.m_resItem;
@@ -3171,7 +3142,6 @@ namespace MoreSkills.ModSkills
                                             }
                                         } else if (C0rIPL4 == null)
                                         {
-                                            C0rIPL4 = requirement3.m_resItem;
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
                                                 C0rIPL4 = requirement3.m_resItem;
