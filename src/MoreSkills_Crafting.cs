@@ -693,7 +693,7 @@ namespace MoreSkills.ModSkills
                                 {
                                     continue;
                                 }
-                                if (MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item.m_itemData.m_shared.m_name == "$item_bronze")
+                                if (recipe.m_item.m_itemData.m_shared.m_name == "$item_bronze")
                                 {
                                     break;
                                 }
@@ -817,7 +817,7 @@ namespace MoreSkills.ModSkills
                                 {
                                     continue;
                                 }
-                                if (MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item.m_itemData.m_shared.m_name == "$item_bronze")
+                                if (recipe.m_item.m_itemData.m_shared.m_name == "$item_bronze")
                                 {
                                     break;
                                 }
@@ -1408,7 +1408,7 @@ namespace MoreSkills.ModSkills
                                 {
                                     continue;
                                 }
-                                if (MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item.m_itemData.m_shared.m_name == "$item_bronze")
+                                if (recipe.m_item.m_itemData.m_shared.m_name == "$item_bronze")
                                 {
                                     break;
                                 }
@@ -1992,7 +1992,7 @@ namespace MoreSkills.ModSkills
                                 {
                                     continue;
                                 }
-                                if (MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item.m_itemData.m_shared.m_name == "$item_bronze")
+                                if (recipe.m_item.m_itemData.m_shared.m_name == "$item_bronze")
                                 {
                                     break;
                                 }
@@ -2606,7 +2606,7 @@ namespace MoreSkills.ModSkills
                                 {
                                     continue;
                                 }
-                                if (MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item.m_itemData.m_shared.m_name == "$item_bronze")
+                                if (recipe2.m_item.m_itemData.m_shared.m_name == "$item_bronze")
                                 {
                                     break;
                                 }
