@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using HarmonyLib;
-using MoreSkills;
 using MoreSkills.Config;
 using MoreSkills.ModSkills;
 using MoreSkills.Utility;
