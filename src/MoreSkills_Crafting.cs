@@ -772,11 +772,11 @@ namespace MoreSkills.ModSkills
                                     C0rIPL4 = null;
                                 }
                             }
-                            // Cleared after each matching recipe, so the next scaling pass is what
-                            // sets it again.
-                            C0oI = null;
                         }
                     }
+                    // Cleared once every matching recipe is restored, so the next scaling
+                    // pass is what sets it again.
+                    C0oI = null;
                     // Cleared so that a later Hide with no Show before it does nothing.
                     IGUI = false;
                 }
@@ -890,11 +890,11 @@ namespace MoreSkills.ModSkills
                                     C0rIPL4 = null;
                                 }
                             }
-                            // Cleared here so that the scaling below sets it afresh for the new
-                            // selection.
-                            C0oI = null;
                         }
                     }
+                    // Cleared here so that the scaling below sets it afresh for the new
+                    // selection.
+                    C0oI = null;
                     // The rescale half: the same three branches as the Show postfix, applied to
                     // the recipe selected now.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
@@ -1481,10 +1481,10 @@ namespace MoreSkills.ModSkills
                                     C0rIPL4 = null;
                                 }
                             }
-                            // Cleared so that the rescale below records the current selection.
-                            C0oI = null;
                         }
                     }
+                    // Cleared so that the rescale below records the current selection.
+                    C0oI = null;
                     // Rescales the currently selected recipe from the current crafting level.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
@@ -2065,10 +2065,10 @@ namespace MoreSkills.ModSkills
                                     C0rIPL4 = null;
                                 }
                             }
-                            // Cleared so that the rescale below records the current selection.
-                            C0oI = null;
                         }
                     }
+                    // Cleared so that the rescale below records the current selection.
+                    C0oI = null;
                     // Rescales the currently selected recipe from the current crafting level.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
@@ -2679,10 +2679,10 @@ namespace MoreSkills.ModSkills
                                     C0rIPL4 = null;
                                 }
                             }
-                            // Cleared so that the rescale below records the recipe again.
-                            C0oI = null;
                         }
                     }
+                    // Cleared so that the rescale below records the recipe again.
+                    C0oI = null;
                     // Rescaling here reads the level from before the RaiseSkill call at the end of
                     // this method. The gain from this craft therefore shows in the costs only at
                     // the next rescale.

@@ -115,20 +115,28 @@ namespace MoreSkills.Tests
         [Fact]
         public void Hide_WritesTheSavedCostsBack()
         {
+            // A second recipe for the same item is scaled with the first and restored with it.
+            Recipe axeOfIron = MakeRecipe("$item_axe", ("Iron", 4, 2));
+            objectDB.m_recipes.Add(axeOfIron);
             Select(axe);
             gui.Show();
+            Assert.Equal("6+3", Costs(axeOfIron));
             gui.Hide();
             Assert.Equal("4+2, 6+3, 2+0", Costs(axe));
+            Assert.Equal("4+2", Costs(axeOfIron));
         }
 
         [Fact]
         public void OnSelectedRecipe_RestoresThePreviousRecipeThenScalesTheNewOne()
         {
+            Recipe axeOfIron = MakeRecipe("$item_axe", ("Iron", 4, 2));
+            objectDB.m_recipes.Add(axeOfIron);
             Select(axe);
             gui.Show();
             Select(spear);
             gui.OnSelectedRecipe();
             Assert.Equal("4+2, 6+3, 2+0", Costs(axe));
+            Assert.Equal("4+2", Costs(axeOfIron));
             Assert.Equal("15+7, 6+3, 3+1", Costs(spear));
         }
 
