@@ -23,85 +23,87 @@ namespace MoreSkills.ModSkills
         public const Skills.SkillType CraftingSkill = (Skills.SkillType)703;
 
         /// <summary>
-        /// C0oI is the item of the recipe whose requirements currently hold overridden costs. It is
-        /// null when nothing is overridden, and then no restore pass matches any recipe.
+        /// OverriddenItem is the item of the recipe whose requirements currently hold overridden
+        /// costs. It is null when nothing is overridden, and then no restore pass matches any recipe.
         /// </summary>
-        public static ItemDrop C0oI;
+        public static ItemDrop OverriddenItem;
 
         /// <summary>
-        /// C0rI1–C0rI4 hold the resource item of the requirement whose m_amount sits in slot 1–4.
-        /// Null marks the slot as free.
+        /// ResourceItem1–ResourceItem4 hold the resource item of the requirement whose m_amount sits
+        /// in slot 1–4. Null marks the slot as free.
         /// </summary>
-        public static ItemDrop C0rI1;
+        public static ItemDrop ResourceItem1;
 
-        public static ItemDrop C0rI2;
+        public static ItemDrop ResourceItem2;
 
-        public static ItemDrop C0rI3;
+        public static ItemDrop ResourceItem3;
 
-        public static ItemDrop C0rI4;
+        public static ItemDrop ResourceItem4;
 
         /// <summary>
-        /// C0rIPL1–C0rIPL4 hold the resource item for per-level slots 1–4. These are kept apart
-        /// from the m_amount slots.
+        /// ResourceItemPerLevel1–ResourceItemPerLevel4 hold the resource item for per-level slots 1–4.
+        /// These are kept apart from the m_amount slots.
         /// </summary>
-        public static ItemDrop C0rIPL1;
+        public static ItemDrop ResourceItemPerLevel1;
 
-        public static ItemDrop C0rIPL2;
+        public static ItemDrop ResourceItemPerLevel2;
 
-        public static ItemDrop C0rIPL3;
+        public static ItemDrop ResourceItemPerLevel3;
 
-        public static ItemDrop C0rIPL4;
+        public static ItemDrop ResourceItemPerLevel4;
 
         /// <summary>
-        /// C0rA1–C0rA4 hold the unscaled m_amount saved for slot 1–4. Restore writes it back and
-        /// then zeroes it.
+        /// OriginalAmount1–OriginalAmount4 hold the unscaled m_amount saved for slot 1–4. Restore
+        /// writes it back and then zeroes it.
         /// </summary>
-        public static int C0rA1;
+        public static int OriginalAmount1;
 
-        public static int C0rA2;
+        public static int OriginalAmount2;
 
-        public static int C0rA3;
+        public static int OriginalAmount3;
 
-        public static int C0rA4;
+        public static int OriginalAmount4;
 
         /// <summary>
-        /// C0rAPL1–C0rAPL4 hold the unscaled m_amountPerLevel for per-level slots 1–4.
+        /// OriginalAmountPerLevel1–OriginalAmountPerLevel4 hold the unscaled m_amountPerLevel for
+        /// per-level slots 1–4.
         /// </summary>
-        public static int C0rAPL1;
+        public static int OriginalAmountPerLevel1;
 
-        public static int C0rAPL2;
+        public static int OriginalAmountPerLevel2;
 
-        public static int C0rAPL3;
+        public static int OriginalAmountPerLevel3;
 
-        public static int C0rAPL4;
+        public static int OriginalAmountPerLevel4;
 
         /// <summary>
-        /// C0m1–C0m4 hold the scaled amount before truncation and the clamp to 1. They are zeroed
-        /// on restore.
+        /// ScaledAmount1–ScaledAmount4 hold the scaled amount before truncation and the clamp to 1.
+        /// They are zeroed on restore.
         /// </summary>
-        public static float C0m1;
+        public static float ScaledAmount1;
 
-        public static float C0m2;
+        public static float ScaledAmount2;
 
-        public static float C0m3;
+        public static float ScaledAmount3;
 
-        public static float C0m4;
+        public static float ScaledAmount4;
 
         /// <summary>
-        /// C0mPL1–C0mPL4 hold the scaled per-level amount before truncation and the clamp to 1.
+        /// ScaledAmountPerLevel1–ScaledAmountPerLevel4 hold the scaled per-level amount before
+        /// truncation and the clamp to 1.
         /// </summary>
-        public static float C0mPL1;
+        public static float ScaledAmountPerLevel1;
 
-        public static float C0mPL2;
+        public static float ScaledAmountPerLevel2;
 
-        public static float C0mPL3;
+        public static float ScaledAmountPerLevel3;
 
-        public static float C0mPL4;
+        public static float ScaledAmountPerLevel4;
 
         /// <summary>
         /// True from a Show postfix that ran with the skill enabled until the next Hide postfix.
         /// </summary>
-        public static bool IGUI;
+        public static bool InventoryShown;
 
         /// <summary>
         /// The materials counted for the craft in progress. It is summed and cleared within one
@@ -123,12 +125,12 @@ namespace MoreSkills.ModSkills
             public static void Postfix()
             {
                 // Nothing is scaled without a player instance or with the skill disabled. In that
-                // case IGUI stays false, so Hide does not try to restore.
+                // case InventoryShown stays false, so Hide does not try to restore.
                 if (MoreSkills_Instances._player && MoreSkills_Config.EnableCraftingSkill.Value)
                 {
                     // Lets the Hide postfix know that this menu opening may have left overridden
                     // costs behind.
-                    IGUI = true;
+                    InventoryShown = true;
                     // The level is the skill factor times 100, floored to a whole number. The
                     // 0.0001 nudge keeps a product stored just under a whole value, such as
                     // 34.99999, from flooring to 34 instead of 35. All three branches compare this
@@ -161,7 +163,7 @@ namespace MoreSkills.ModSkills
                                 {
                                     // Records which item's recipe now carries overridden costs.
                                     // The restore passes use it to find that recipe again.
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement in recipe.m_resources)
                                     {
                                         // Null entries in m_resources are skipped and take no
@@ -178,145 +180,145 @@ namespace MoreSkills.ModSkills
                                         }
                                         // The four m_amount slots are claimed in order by the
                                         // first requirements with a nonzero amount. A non-null
-                                        // C0rI1 means slot 1 still holds an override that has not
+                                        // ResourceItem1 means slot 1 still holds an override that has not
                                         // been restored. A requirement that finds all four slots
                                         // taken keeps its current cost.
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             // A requirement with an amount of 0 keeps it and takes
                                             // no slot.
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement.m_resItem;
-                                                C0rA1 = requirement.m_amount;
-                                                // C0m1 keeps the unrounded result. For example, an
+                                                ResourceItem1 = requirement.m_resItem;
+                                                OriginalAmount1 = requirement.m_amount;
+                                                // ScaledAmount1 keeps the unrounded result. For example, an
                                                 // original of 5 at multiplier 1.5 gives 7.5.
-                                                C0m1 = C0rA1 * num2;
+                                                ScaledAmount1 = OriginalAmount1 * num2;
                                                 // The (int) cast truncates, so 7.5 becomes 7. Any
                                                 // result under 1 is raised to 1, so a scaled cost is
                                                 // never below 1.
-                                                if (C0m1 < 1f)
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m1;
+                                                    requirement.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement.m_resItem;
-                                                C0rA2 = requirement.m_amount;
-                                                C0m2 = C0rA2 * num2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement.m_resItem;
+                                                OriginalAmount2 = requirement.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m2;
+                                                    requirement.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement.m_resItem;
-                                                C0rA3 = requirement.m_amount;
-                                                C0m3 = C0rA3 * num2;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement.m_resItem;
+                                                OriginalAmount3 = requirement.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m3;
+                                                    requirement.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement.m_resItem;
-                                            C0rA4 = requirement.m_amount;
-                                            C0m4 = C0rA4 * num2;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement.m_resItem;
+                                            OriginalAmount4 = requirement.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement.m_amount = (int)C0m4;
+                                                requirement.m_amount = (int)ScaledAmount4;
                                             }
                                         }
                                         // Per-level costs use their own four slots. This chain is
                                         // checked separately from the m_amount chain above, so one
                                         // requirement can hold a slot in both.
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             // A requirement with no per-level cost takes no
                                             // per-level slot.
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement.m_resItem;
-                                                C0rAPL1 = requirement.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 * num2;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement.m_resItem;
-                                                C0rAPL2 = requirement.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 * num2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement.m_resItem;
-                                                C0rAPL3 = requirement.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 * num2;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement.m_resItem;
-                                                C0rAPL4 = requirement.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 * num2;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -347,7 +349,7 @@ namespace MoreSkills.ModSkills
                                 // Only recipes that make the selected item are scaled here too.
                                 if (recipe2.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement2 in recipe2.m_resources)
                                     {
                                         if (requirement2 == null)
@@ -360,134 +362,134 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement2.m_resItem;
-                                                C0rA1 = requirement2.m_amount;
+                                                ResourceItem1 = requirement2.m_resItem;
+                                                OriginalAmount1 = requirement2.m_amount;
                                                 // The same truncation applies after dividing. For
                                                 // example, an original of 3 at divisor 1.5 gives 2,
                                                 // and an original of 1 at divisor 2 gives 0.5, which
                                                 // is lifted to 1.
-                                                C0m1 = C0rA1 / num4;
-                                                if (C0m1 < 1f)
+                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m1;
+                                                    requirement2.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement2.m_resItem;
-                                                C0rA2 = requirement2.m_amount;
-                                                C0m2 = C0rA2 / num4;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement2.m_resItem;
+                                                OriginalAmount2 = requirement2.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m2;
+                                                    requirement2.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement2.m_resItem;
-                                                C0rA3 = requirement2.m_amount;
-                                                C0m3 = C0rA3 / num4;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement2.m_resItem;
+                                                OriginalAmount3 = requirement2.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m3;
+                                                    requirement2.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement2.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement2.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement2.m_resItem;
-                                            C0rA4 = requirement2.m_amount;
-                                            C0m4 = C0rA4 / num4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement2.m_resItem;
+                                            OriginalAmount4 = requirement2.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement2.m_amount = (int)C0m4;
+                                                requirement2.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement2.m_resItem;
-                                                C0rAPL1 = requirement2.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 / num4;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement2.m_resItem;
-                                                C0rAPL2 = requirement2.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 / num4;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement2.m_resItem;
-                                                C0rAPL3 = requirement2.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 / num4;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement2.m_resItem;
-                                                C0rAPL4 = requirement2.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 / num4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -498,7 +500,7 @@ namespace MoreSkills.ModSkills
                     } else if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) == MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
                         // At exactly the midpoint the factor is 1, so each amount is written back
-                        // as its own value. The originals are still saved and C0oI is still set,
+                        // as its own value. The originals are still saved and OverriddenItem is still set,
                         // so the restore passes treat this recipe like a scaled one. The level is
                         // a whole number, so a midpoint with a fraction never reaches this branch.
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
@@ -509,7 +511,7 @@ namespace MoreSkills.ModSkills
                                 // divided.
                                 if (recipe3.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement3 in recipe3.m_resources)
                                     {
                                         if (requirement3 == null)
@@ -520,132 +522,132 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement3.m_resItem;
-                                                C0rA1 = requirement3.m_amount;
+                                                ResourceItem1 = requirement3.m_resItem;
+                                                OriginalAmount1 = requirement3.m_amount;
                                                 // The unchanged amount is still recorded, so a
                                                 // restore finds this slot filled.
-                                                C0m1 = C0rA1;
-                                                if (C0m1 < 1f)
+                                                ScaledAmount1 = OriginalAmount1;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m1;
+                                                    requirement3.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement3.m_resItem;
-                                                C0rA2 = requirement3.m_amount;
-                                                C0m2 = C0rA2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement3.m_resItem;
+                                                OriginalAmount2 = requirement3.m_amount;
+                                                ScaledAmount2 = OriginalAmount2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m2;
+                                                    requirement3.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement3.m_resItem;
-                                                C0rA3 = requirement3.m_amount;
-                                                C0m3 = C0rA3;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement3.m_resItem;
+                                                OriginalAmount3 = requirement3.m_amount;
+                                                ScaledAmount3 = OriginalAmount3;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m3;
+                                                    requirement3.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement3.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement3.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement3.m_resItem;
-                                            C0rA4 = requirement3.m_amount;
-                                            C0m4 = C0rA4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement3.m_resItem;
+                                            OriginalAmount4 = requirement3.m_amount;
+                                            ScaledAmount4 = OriginalAmount4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement3.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement3.m_amount = (int)C0m4;
+                                                requirement3.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement3.m_resItem;
-                                                C0rAPL1 = requirement3.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement3.m_resItem;
-                                                C0rAPL2 = requirement3.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement3.m_resItem;
-                                                C0rAPL3 = requirement3.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement3.m_resItem;
-                                                C0rAPL4 = requirement3.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -665,23 +667,23 @@ namespace MoreSkills.ModSkills
         public static class CraftingSkill_InventoryHide
         {
             /// <summary>
-            /// Writes the saved costs back when the menu closes. IGUI is set only by the Show
+            /// Writes the saved costs back when the menu closes. InventoryShown is set only by the Show
             /// postfix, so this runs only after a Show that applied the skill.
             /// </summary>
             public static void Postfix()
             {
-                if (MoreSkills_Instances._player && MoreSkills_Config.EnableCraftingSkill.Value && IGUI)
+                if (MoreSkills_Instances._player && MoreSkills_Config.EnableCraftingSkill.Value && InventoryShown)
                 {
                     // Recipe costs stay overridden after the menu closes unless this pass finds
-                    // them. That is why the lookup goes through C0oI rather than the current
+                    // them. That is why the lookup goes through OverriddenItem rather than the current
                     // selection.
                     foreach (Recipe recipe in MoreSkills_Instances._objectDB.m_recipes)
                     {
                         if (!(recipe == null) && !(recipe.m_item == null))
                         {
-                            // Only the recipe recorded in C0oI is restored. With C0oI null, no
+                            // Only the recipe recorded in OverriddenItem is restored. With OverriddenItem null, no
                             // recipe matches, because recipes with a null item were skipped above.
-                            if (recipe.m_item != C0oI)
+                            if (recipe.m_item != OverriddenItem)
                             {
                                 continue;
                             }
@@ -701,84 +703,84 @@ namespace MoreSkills.ModSkills
                                 // slot is written back and freed only when the current amount is
                                 // at least 1. Every amount written by the scaling passes meets
                                 // that. Once freed, the slot can be claimed again.
-                                if (C0rI1 == val.m_resItem)
+                                if (ResourceItem1 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA1;
-                                        C0rA1 = 0;
-                                        C0m1 = 0f;
-                                        C0rI1 = null;
+                                        val.m_amount = OriginalAmount1;
+                                        OriginalAmount1 = 0;
+                                        ScaledAmount1 = 0f;
+                                        ResourceItem1 = null;
                                     }
-                                } else if (C0rI2 == val.m_resItem)
+                                } else if (ResourceItem2 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA2;
-                                        C0rA2 = 0;
-                                        C0m2 = 0f;
-                                        C0rI2 = null;
+                                        val.m_amount = OriginalAmount2;
+                                        OriginalAmount2 = 0;
+                                        ScaledAmount2 = 0f;
+                                        ResourceItem2 = null;
                                     }
-                                } else if (C0rI3 == val.m_resItem)
+                                } else if (ResourceItem3 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA3;
-                                        C0rA3 = 0;
-                                        C0m3 = 0f;
-                                        C0rI3 = null;
+                                        val.m_amount = OriginalAmount3;
+                                        OriginalAmount3 = 0;
+                                        ScaledAmount3 = 0f;
+                                        ResourceItem3 = null;
                                     }
-                                } else if (C0rI4 == val.m_resItem && val.m_amount >= 1)
+                                } else if (ResourceItem4 == val.m_resItem && val.m_amount >= 1)
                                 {
-                                    val.m_amount = C0rA4;
-                                    C0rA4 = 0;
-                                    C0m4 = 0f;
-                                    C0rI4 = null;
+                                    val.m_amount = OriginalAmount4;
+                                    OriginalAmount4 = 0;
+                                    ScaledAmount4 = 0f;
+                                    ResourceItem4 = null;
                                 }
                                 // Per-level slots are matched on their own. A requirement saved in
                                 // both chains therefore gets both amounts back.
-                                if (C0rIPL1 == val.m_resItem)
+                                if (ResourceItemPerLevel1 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL1;
-                                        C0rAPL1 = 0;
-                                        C0mPL1 = 0f;
-                                        C0rIPL1 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        OriginalAmountPerLevel1 = 0;
+                                        ScaledAmountPerLevel1 = 0f;
+                                        ResourceItemPerLevel1 = null;
                                     }
-                                } else if (C0rIPL2 == val.m_resItem)
+                                } else if (ResourceItemPerLevel2 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL2;
-                                        C0rAPL2 = 0;
-                                        C0mPL2 = 0f;
-                                        C0rIPL2 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        OriginalAmountPerLevel2 = 0;
+                                        ScaledAmountPerLevel2 = 0f;
+                                        ResourceItemPerLevel2 = null;
                                     }
-                                } else if (C0rIPL3 == val.m_resItem)
+                                } else if (ResourceItemPerLevel3 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL3;
-                                        C0rAPL3 = 0;
-                                        C0mPL3 = 0f;
-                                        C0rIPL3 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        OriginalAmountPerLevel3 = 0;
+                                        ScaledAmountPerLevel3 = 0f;
+                                        ResourceItemPerLevel3 = null;
                                     }
-                                } else if (C0rIPL4 == val.m_resItem && val.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == val.m_resItem && val.m_amountPerLevel >= 1)
                                 {
-                                    val.m_amountPerLevel = C0rAPL4;
-                                    C0rAPL4 = 0;
-                                    C0mPL4 = 0f;
-                                    C0rIPL4 = null;
+                                    val.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    OriginalAmountPerLevel4 = 0;
+                                    ScaledAmountPerLevel4 = 0f;
+                                    ResourceItemPerLevel4 = null;
                                 }
                             }
                         }
                     }
                     // Cleared once every matching recipe is restored, so the next scaling
                     // pass is what sets it again.
-                    C0oI = null;
+                    OverriddenItem = null;
                     // Cleared so that a later Hide with no Show before it does nothing.
-                    IGUI = false;
+                    InventoryShown = false;
                 }
             }
         }
@@ -799,15 +801,15 @@ namespace MoreSkills.ModSkills
             {
                 if (MoreSkills_Instances._player && MoreSkills_Config.EnableCraftingSkill.Value)
                 {
-                    // The restore half: the same steps as the Hide postfix, without the IGUI
+                    // The restore half: the same steps as the Hide postfix, without the InventoryShown
                     // check.
                     foreach (Recipe recipe in MoreSkills_Instances._objectDB.m_recipes)
                     {
                         if (!(recipe == null) && !(recipe.m_item == null))
                         {
-                            // With C0oI null, for example on the first selection, no recipe
+                            // With OverriddenItem null, for example on the first selection, no recipe
                             // matches and nothing is restored.
-                            if (recipe.m_item != C0oI)
+                            if (recipe.m_item != OverriddenItem)
                             {
                                 continue;
                             }
@@ -821,80 +823,80 @@ namespace MoreSkills.ModSkills
                                 {
                                     break;
                                 }
-                                if (C0rI1 == val.m_resItem)
+                                if (ResourceItem1 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA1;
-                                        C0rA1 = 0;
-                                        C0m1 = 0f;
-                                        C0rI1 = null;
+                                        val.m_amount = OriginalAmount1;
+                                        OriginalAmount1 = 0;
+                                        ScaledAmount1 = 0f;
+                                        ResourceItem1 = null;
                                     }
-                                } else if (C0rI2 == val.m_resItem)
+                                } else if (ResourceItem2 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA2;
-                                        C0rA2 = 0;
-                                        C0m2 = 0f;
-                                        C0rI2 = null;
+                                        val.m_amount = OriginalAmount2;
+                                        OriginalAmount2 = 0;
+                                        ScaledAmount2 = 0f;
+                                        ResourceItem2 = null;
                                     }
-                                } else if (C0rI3 == val.m_resItem)
+                                } else if (ResourceItem3 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA3;
-                                        C0rA3 = 0;
-                                        C0m3 = 0f;
-                                        C0rI3 = null;
+                                        val.m_amount = OriginalAmount3;
+                                        OriginalAmount3 = 0;
+                                        ScaledAmount3 = 0f;
+                                        ResourceItem3 = null;
                                     }
-                                } else if (C0rI4 == val.m_resItem && val.m_amount >= 1)
+                                } else if (ResourceItem4 == val.m_resItem && val.m_amount >= 1)
                                 {
-                                    val.m_amount = C0rA4;
-                                    C0rA4 = 0;
-                                    C0m4 = 0f;
-                                    C0rI4 = null;
+                                    val.m_amount = OriginalAmount4;
+                                    OriginalAmount4 = 0;
+                                    ScaledAmount4 = 0f;
+                                    ResourceItem4 = null;
                                 }
-                                if (C0rIPL1 == val.m_resItem)
+                                if (ResourceItemPerLevel1 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL1;
-                                        C0rAPL1 = 0;
-                                        C0mPL1 = 0f;
-                                        C0rIPL1 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        OriginalAmountPerLevel1 = 0;
+                                        ScaledAmountPerLevel1 = 0f;
+                                        ResourceItemPerLevel1 = null;
                                     }
-                                } else if (C0rIPL2 == val.m_resItem)
+                                } else if (ResourceItemPerLevel2 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL2;
-                                        C0rAPL2 = 0;
-                                        C0mPL2 = 0f;
-                                        C0rIPL2 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        OriginalAmountPerLevel2 = 0;
+                                        ScaledAmountPerLevel2 = 0f;
+                                        ResourceItemPerLevel2 = null;
                                     }
-                                } else if (C0rIPL3 == val.m_resItem)
+                                } else if (ResourceItemPerLevel3 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL3;
-                                        C0rAPL3 = 0;
-                                        C0mPL3 = 0f;
-                                        C0rIPL3 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        OriginalAmountPerLevel3 = 0;
+                                        ScaledAmountPerLevel3 = 0f;
+                                        ResourceItemPerLevel3 = null;
                                     }
-                                } else if (C0rIPL4 == val.m_resItem && val.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == val.m_resItem && val.m_amountPerLevel >= 1)
                                 {
-                                    val.m_amountPerLevel = C0rAPL4;
-                                    C0rAPL4 = 0;
-                                    C0mPL4 = 0f;
-                                    C0rIPL4 = null;
+                                    val.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    OriginalAmountPerLevel4 = 0;
+                                    ScaledAmountPerLevel4 = 0f;
+                                    ResourceItemPerLevel4 = null;
                                 }
                             }
                         }
                     }
                     // Cleared here so that the scaling below sets it afresh for the new
                     // selection.
-                    C0oI = null;
+                    OverriddenItem = null;
                     // The rescale half: the same three branches as the Show postfix, applied to
                     // the recipe selected now.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
@@ -915,7 +917,7 @@ namespace MoreSkills.ModSkills
                                 // Only recipes that make the newly selected item are scaled.
                                 if (recipe2.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement in recipe2.m_resources)
                                     {
                                         if (requirement == null)
@@ -929,130 +931,130 @@ namespace MoreSkills.ModSkills
                                         }
                                         // Slots were all freed by the restore above, so claiming
                                         // starts again at slot 1.
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement.m_resItem;
-                                                C0rA1 = requirement.m_amount;
-                                                C0m1 = C0rA1 * num2;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement.m_resItem;
+                                                OriginalAmount1 = requirement.m_amount;
+                                                ScaledAmount1 = OriginalAmount1 * num2;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m1;
+                                                    requirement.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement.m_resItem;
-                                                C0rA2 = requirement.m_amount;
-                                                C0m2 = C0rA2 * num2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement.m_resItem;
+                                                OriginalAmount2 = requirement.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m2;
+                                                    requirement.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement.m_resItem;
-                                                C0rA3 = requirement.m_amount;
-                                                C0m3 = C0rA3 * num2;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement.m_resItem;
+                                                OriginalAmount3 = requirement.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m3;
+                                                    requirement.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement.m_resItem;
-                                            C0rA4 = requirement.m_amount;
-                                            C0m4 = C0rA4 * num2;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement.m_resItem;
+                                            OriginalAmount4 = requirement.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement.m_amount = (int)C0m4;
+                                                requirement.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement.m_resItem;
-                                                C0rAPL1 = requirement.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 * num2;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement.m_resItem;
-                                                C0rAPL2 = requirement.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 * num2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement.m_resItem;
-                                                C0rAPL3 = requirement.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 * num2;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement.m_resItem;
-                                                C0rAPL4 = requirement.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 * num2;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -1079,7 +1081,7 @@ namespace MoreSkills.ModSkills
                                 }
                                 if (recipe3.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement2 in recipe3.m_resources)
                                     {
                                         if (requirement2 == null)
@@ -1090,130 +1092,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement2.m_resItem;
-                                                C0rA1 = requirement2.m_amount;
-                                                C0m1 = C0rA1 / num4;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement2.m_resItem;
+                                                OriginalAmount1 = requirement2.m_amount;
+                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m1;
+                                                    requirement2.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement2.m_resItem;
-                                                C0rA2 = requirement2.m_amount;
-                                                C0m2 = C0rA2 / num4;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement2.m_resItem;
+                                                OriginalAmount2 = requirement2.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m2;
+                                                    requirement2.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement2.m_resItem;
-                                                C0rA3 = requirement2.m_amount;
-                                                C0m3 = C0rA3 / num4;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement2.m_resItem;
+                                                OriginalAmount3 = requirement2.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m3;
+                                                    requirement2.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement2.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement2.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement2.m_resItem;
-                                            C0rA4 = requirement2.m_amount;
-                                            C0m4 = C0rA4 / num4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement2.m_resItem;
+                                            OriginalAmount4 = requirement2.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement2.m_amount = (int)C0m4;
+                                                requirement2.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement2.m_resItem;
-                                                C0rAPL1 = requirement2.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 / num4;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement2.m_resItem;
-                                                C0rAPL2 = requirement2.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 / num4;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement2.m_resItem;
-                                                C0rAPL3 = requirement2.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 / num4;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement2.m_resItem;
-                                                C0rAPL4 = requirement2.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 / num4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -1223,7 +1225,7 @@ namespace MoreSkills.ModSkills
                         }
                     } else if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) == MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
-                        // Midpoint branch: the amounts stay the same, but the originals and C0oI
+                        // Midpoint branch: the amounts stay the same, but the originals and OverriddenItem
                         // are still recorded.
                         foreach (Recipe recipe4 in MoreSkills_Instances._objectDB.m_recipes)
                         {
@@ -1231,7 +1233,7 @@ namespace MoreSkills.ModSkills
                             {
                                 if (recipe4.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement3 in recipe4.m_resources)
                                     {
                                         if (requirement3 == null)
@@ -1242,130 +1244,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement3.m_resItem;
-                                                C0rA1 = requirement3.m_amount;
-                                                C0m1 = C0rA1;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement3.m_resItem;
+                                                OriginalAmount1 = requirement3.m_amount;
+                                                ScaledAmount1 = OriginalAmount1;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m1;
+                                                    requirement3.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement3.m_resItem;
-                                                C0rA2 = requirement3.m_amount;
-                                                C0m2 = C0rA2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement3.m_resItem;
+                                                OriginalAmount2 = requirement3.m_amount;
+                                                ScaledAmount2 = OriginalAmount2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m2;
+                                                    requirement3.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement3.m_resItem;
-                                                C0rA3 = requirement3.m_amount;
-                                                C0m3 = C0rA3;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement3.m_resItem;
+                                                OriginalAmount3 = requirement3.m_amount;
+                                                ScaledAmount3 = OriginalAmount3;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m3;
+                                                    requirement3.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement3.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement3.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement3.m_resItem;
-                                            C0rA4 = requirement3.m_amount;
-                                            C0m4 = C0rA4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement3.m_resItem;
+                                            OriginalAmount4 = requirement3.m_amount;
+                                            ScaledAmount4 = OriginalAmount4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement3.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement3.m_amount = (int)C0m4;
+                                                requirement3.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement3.m_resItem;
-                                                C0rAPL1 = requirement3.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement3.m_resItem;
-                                                C0rAPL2 = requirement3.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement3.m_resItem;
-                                                C0rAPL3 = requirement3.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement3.m_resItem;
-                                                C0rAPL4 = requirement3.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -1396,9 +1398,9 @@ namespace MoreSkills.ModSkills
                     {
                         if (!(recipe == null) && !(recipe.m_item == null))
                         {
-                            // Only the recipe recorded in C0oI is restored; with C0oI null,
+                            // Only the recipe recorded in OverriddenItem is restored; with OverriddenItem null,
                             // nothing is.
-                            if (recipe.m_item != C0oI)
+                            if (recipe.m_item != OverriddenItem)
                             {
                                 continue;
                             }
@@ -1412,79 +1414,79 @@ namespace MoreSkills.ModSkills
                                 {
                                     break;
                                 }
-                                if (C0rI1 == val.m_resItem)
+                                if (ResourceItem1 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA1;
-                                        C0rA1 = 0;
-                                        C0m1 = 0f;
-                                        C0rI1 = null;
+                                        val.m_amount = OriginalAmount1;
+                                        OriginalAmount1 = 0;
+                                        ScaledAmount1 = 0f;
+                                        ResourceItem1 = null;
                                     }
-                                } else if (C0rI2 == val.m_resItem)
+                                } else if (ResourceItem2 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA2;
-                                        C0rA2 = 0;
-                                        C0m2 = 0f;
-                                        C0rI2 = null;
+                                        val.m_amount = OriginalAmount2;
+                                        OriginalAmount2 = 0;
+                                        ScaledAmount2 = 0f;
+                                        ResourceItem2 = null;
                                     }
-                                } else if (C0rI3 == val.m_resItem)
+                                } else if (ResourceItem3 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA3;
-                                        C0rA3 = 0;
-                                        C0m3 = 0f;
-                                        C0rI3 = null;
+                                        val.m_amount = OriginalAmount3;
+                                        OriginalAmount3 = 0;
+                                        ScaledAmount3 = 0f;
+                                        ResourceItem3 = null;
                                     }
-                                } else if (C0rI4 == val.m_resItem && val.m_amount >= 1)
+                                } else if (ResourceItem4 == val.m_resItem && val.m_amount >= 1)
                                 {
-                                    val.m_amount = C0rA4;
-                                    C0rA4 = 0;
-                                    C0m4 = 0f;
-                                    C0rI4 = null;
+                                    val.m_amount = OriginalAmount4;
+                                    OriginalAmount4 = 0;
+                                    ScaledAmount4 = 0f;
+                                    ResourceItem4 = null;
                                 }
-                                if (C0rIPL1 == val.m_resItem)
+                                if (ResourceItemPerLevel1 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL1;
-                                        C0rAPL1 = 0;
-                                        C0mPL1 = 0f;
-                                        C0rIPL1 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        OriginalAmountPerLevel1 = 0;
+                                        ScaledAmountPerLevel1 = 0f;
+                                        ResourceItemPerLevel1 = null;
                                     }
-                                } else if (C0rIPL2 == val.m_resItem)
+                                } else if (ResourceItemPerLevel2 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL2;
-                                        C0rAPL2 = 0;
-                                        C0mPL2 = 0f;
-                                        C0rIPL2 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        OriginalAmountPerLevel2 = 0;
+                                        ScaledAmountPerLevel2 = 0f;
+                                        ResourceItemPerLevel2 = null;
                                     }
-                                } else if (C0rIPL3 == val.m_resItem)
+                                } else if (ResourceItemPerLevel3 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL3;
-                                        C0rAPL3 = 0;
-                                        C0mPL3 = 0f;
-                                        C0rIPL3 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        OriginalAmountPerLevel3 = 0;
+                                        ScaledAmountPerLevel3 = 0f;
+                                        ResourceItemPerLevel3 = null;
                                     }
-                                } else if (C0rIPL4 == val.m_resItem && val.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == val.m_resItem && val.m_amountPerLevel >= 1)
                                 {
-                                    val.m_amountPerLevel = C0rAPL4;
-                                    C0rAPL4 = 0;
-                                    C0mPL4 = 0f;
-                                    C0rIPL4 = null;
+                                    val.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    OriginalAmountPerLevel4 = 0;
+                                    ScaledAmountPerLevel4 = 0f;
+                                    ResourceItemPerLevel4 = null;
                                 }
                             }
                         }
                     }
                     // Cleared so that the rescale below records the current selection.
-                    C0oI = null;
+                    OverriddenItem = null;
                     // Rescales the currently selected recipe from the current crafting level.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
@@ -1503,7 +1505,7 @@ namespace MoreSkills.ModSkills
                                 }
                                 if (recipe2.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement in recipe2.m_resources)
                                     {
                                         if (requirement == null)
@@ -1514,130 +1516,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement.m_resItem;
-                                                C0rA1 = requirement.m_amount;
-                                                C0m1 = C0rA1 * num2;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement.m_resItem;
+                                                OriginalAmount1 = requirement.m_amount;
+                                                ScaledAmount1 = OriginalAmount1 * num2;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m1;
+                                                    requirement.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement.m_resItem;
-                                                C0rA2 = requirement.m_amount;
-                                                C0m2 = C0rA2 * num2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement.m_resItem;
+                                                OriginalAmount2 = requirement.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m2;
+                                                    requirement.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement.m_resItem;
-                                                C0rA3 = requirement.m_amount;
-                                                C0m3 = C0rA3 * num2;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement.m_resItem;
+                                                OriginalAmount3 = requirement.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m3;
+                                                    requirement.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement.m_resItem;
-                                            C0rA4 = requirement.m_amount;
-                                            C0m4 = C0rA4 * num2;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement.m_resItem;
+                                            OriginalAmount4 = requirement.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement.m_amount = (int)C0m4;
+                                                requirement.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement.m_resItem;
-                                                C0rAPL1 = requirement.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 * num2;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement.m_resItem;
-                                                C0rAPL2 = requirement.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 * num2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement.m_resItem;
-                                                C0rAPL3 = requirement.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 * num2;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement.m_resItem;
-                                                C0rAPL4 = requirement.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 * num2;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -1663,7 +1665,7 @@ namespace MoreSkills.ModSkills
                                 }
                                 if (recipe3.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement2 in recipe3.m_resources)
                                     {
                                         if (requirement2 == null)
@@ -1674,130 +1676,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement2.m_resItem;
-                                                C0rA1 = requirement2.m_amount;
-                                                C0m1 = C0rA1 / num4;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement2.m_resItem;
+                                                OriginalAmount1 = requirement2.m_amount;
+                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m1;
+                                                    requirement2.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement2.m_resItem;
-                                                C0rA2 = requirement2.m_amount;
-                                                C0m2 = C0rA2 / num4;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement2.m_resItem;
+                                                OriginalAmount2 = requirement2.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m2;
+                                                    requirement2.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement2.m_resItem;
-                                                C0rA3 = requirement2.m_amount;
-                                                C0m3 = C0rA3 / num4;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement2.m_resItem;
+                                                OriginalAmount3 = requirement2.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m3;
+                                                    requirement2.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement2.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement2.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement2.m_resItem;
-                                            C0rA4 = requirement2.m_amount;
-                                            C0m4 = C0rA4 / num4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement2.m_resItem;
+                                            OriginalAmount4 = requirement2.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement2.m_amount = (int)C0m4;
+                                                requirement2.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement2.m_resItem;
-                                                C0rAPL1 = requirement2.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 / num4;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement2.m_resItem;
-                                                C0rAPL2 = requirement2.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 / num4;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement2.m_resItem;
-                                                C0rAPL3 = requirement2.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 / num4;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement2.m_resItem;
-                                                C0rAPL4 = requirement2.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 / num4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -1815,7 +1817,7 @@ namespace MoreSkills.ModSkills
                             {
                                 if (recipe4.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement3 in recipe4.m_resources)
                                     {
                                         if (requirement3 == null)
@@ -1826,130 +1828,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement3.m_resItem;
-                                                C0rA1 = requirement3.m_amount;
-                                                C0m1 = C0rA1;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement3.m_resItem;
+                                                OriginalAmount1 = requirement3.m_amount;
+                                                ScaledAmount1 = OriginalAmount1;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m1;
+                                                    requirement3.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement3.m_resItem;
-                                                C0rA2 = requirement3.m_amount;
-                                                C0m2 = C0rA2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement3.m_resItem;
+                                                OriginalAmount2 = requirement3.m_amount;
+                                                ScaledAmount2 = OriginalAmount2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m2;
+                                                    requirement3.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement3.m_resItem;
-                                                C0rA3 = requirement3.m_amount;
-                                                C0m3 = C0rA3;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement3.m_resItem;
+                                                OriginalAmount3 = requirement3.m_amount;
+                                                ScaledAmount3 = OriginalAmount3;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m3;
+                                                    requirement3.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement3.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement3.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement3.m_resItem;
-                                            C0rA4 = requirement3.m_amount;
-                                            C0m4 = C0rA4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement3.m_resItem;
+                                            OriginalAmount4 = requirement3.m_amount;
+                                            ScaledAmount4 = OriginalAmount4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement3.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement3.m_amount = (int)C0m4;
+                                                requirement3.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement3.m_resItem;
-                                                C0rAPL1 = requirement3.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement3.m_resItem;
-                                                C0rAPL2 = requirement3.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement3.m_resItem;
-                                                C0rAPL3 = requirement3.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement3.m_resItem;
-                                                C0rAPL4 = requirement3.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -1980,9 +1982,9 @@ namespace MoreSkills.ModSkills
                     {
                         if (!(recipe == null) && !(recipe.m_item == null))
                         {
-                            // Only the recipe recorded in C0oI is restored; with C0oI null,
+                            // Only the recipe recorded in OverriddenItem is restored; with OverriddenItem null,
                             // nothing is.
-                            if (recipe.m_item != C0oI)
+                            if (recipe.m_item != OverriddenItem)
                             {
                                 continue;
                             }
@@ -1996,79 +1998,79 @@ namespace MoreSkills.ModSkills
                                 {
                                     break;
                                 }
-                                if (C0rI1 == val.m_resItem)
+                                if (ResourceItem1 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA1;
-                                        C0rA1 = 0;
-                                        C0m1 = 0f;
-                                        C0rI1 = null;
+                                        val.m_amount = OriginalAmount1;
+                                        OriginalAmount1 = 0;
+                                        ScaledAmount1 = 0f;
+                                        ResourceItem1 = null;
                                     }
-                                } else if (C0rI2 == val.m_resItem)
+                                } else if (ResourceItem2 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA2;
-                                        C0rA2 = 0;
-                                        C0m2 = 0f;
-                                        C0rI2 = null;
+                                        val.m_amount = OriginalAmount2;
+                                        OriginalAmount2 = 0;
+                                        ScaledAmount2 = 0f;
+                                        ResourceItem2 = null;
                                     }
-                                } else if (C0rI3 == val.m_resItem)
+                                } else if (ResourceItem3 == val.m_resItem)
                                 {
                                     if (val.m_amount >= 1)
                                     {
-                                        val.m_amount = C0rA3;
-                                        C0rA3 = 0;
-                                        C0m3 = 0f;
-                                        C0rI3 = null;
+                                        val.m_amount = OriginalAmount3;
+                                        OriginalAmount3 = 0;
+                                        ScaledAmount3 = 0f;
+                                        ResourceItem3 = null;
                                     }
-                                } else if (C0rI4 == val.m_resItem && val.m_amount >= 1)
+                                } else if (ResourceItem4 == val.m_resItem && val.m_amount >= 1)
                                 {
-                                    val.m_amount = C0rA4;
-                                    C0rA4 = 0;
-                                    C0m4 = 0f;
-                                    C0rI4 = null;
+                                    val.m_amount = OriginalAmount4;
+                                    OriginalAmount4 = 0;
+                                    ScaledAmount4 = 0f;
+                                    ResourceItem4 = null;
                                 }
-                                if (C0rIPL1 == val.m_resItem)
+                                if (ResourceItemPerLevel1 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL1;
-                                        C0rAPL1 = 0;
-                                        C0mPL1 = 0f;
-                                        C0rIPL1 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        OriginalAmountPerLevel1 = 0;
+                                        ScaledAmountPerLevel1 = 0f;
+                                        ResourceItemPerLevel1 = null;
                                     }
-                                } else if (C0rIPL2 == val.m_resItem)
+                                } else if (ResourceItemPerLevel2 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL2;
-                                        C0rAPL2 = 0;
-                                        C0mPL2 = 0f;
-                                        C0rIPL2 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        OriginalAmountPerLevel2 = 0;
+                                        ScaledAmountPerLevel2 = 0f;
+                                        ResourceItemPerLevel2 = null;
                                     }
-                                } else if (C0rIPL3 == val.m_resItem)
+                                } else if (ResourceItemPerLevel3 == val.m_resItem)
                                 {
                                     if (val.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = C0rAPL3;
-                                        C0rAPL3 = 0;
-                                        C0mPL3 = 0f;
-                                        C0rIPL3 = null;
+                                        val.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        OriginalAmountPerLevel3 = 0;
+                                        ScaledAmountPerLevel3 = 0f;
+                                        ResourceItemPerLevel3 = null;
                                     }
-                                } else if (C0rIPL4 == val.m_resItem && val.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == val.m_resItem && val.m_amountPerLevel >= 1)
                                 {
-                                    val.m_amountPerLevel = C0rAPL4;
-                                    C0rAPL4 = 0;
-                                    C0mPL4 = 0f;
-                                    C0rIPL4 = null;
+                                    val.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    OriginalAmountPerLevel4 = 0;
+                                    ScaledAmountPerLevel4 = 0f;
+                                    ResourceItemPerLevel4 = null;
                                 }
                             }
                         }
                     }
                     // Cleared so that the rescale below records the current selection.
-                    C0oI = null;
+                    OverriddenItem = null;
                     // Rescales the currently selected recipe from the current crafting level.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
@@ -2087,7 +2089,7 @@ namespace MoreSkills.ModSkills
                                 }
                                 if (recipe2.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement in recipe2.m_resources)
                                     {
                                         if (requirement == null)
@@ -2098,130 +2100,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement.m_resItem;
-                                                C0rA1 = requirement.m_amount;
-                                                C0m1 = C0rA1 * num2;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement.m_resItem;
+                                                OriginalAmount1 = requirement.m_amount;
+                                                ScaledAmount1 = OriginalAmount1 * num2;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m1;
+                                                    requirement.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement.m_resItem;
-                                                C0rA2 = requirement.m_amount;
-                                                C0m2 = C0rA2 * num2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement.m_resItem;
+                                                OriginalAmount2 = requirement.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m2;
+                                                    requirement.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement.m_resItem;
-                                                C0rA3 = requirement.m_amount;
-                                                C0m3 = C0rA3 * num2;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement.m_resItem;
+                                                OriginalAmount3 = requirement.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m3;
+                                                    requirement.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement.m_resItem;
-                                            C0rA4 = requirement.m_amount;
-                                            C0m4 = C0rA4 * num2;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement.m_resItem;
+                                            OriginalAmount4 = requirement.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement.m_amount = (int)C0m4;
+                                                requirement.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement.m_resItem;
-                                                C0rAPL1 = requirement.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 * num2;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement.m_resItem;
-                                                C0rAPL2 = requirement.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 * num2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement.m_resItem;
-                                                C0rAPL3 = requirement.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 * num2;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement.m_resItem;
-                                                C0rAPL4 = requirement.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 * num2;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -2247,7 +2249,7 @@ namespace MoreSkills.ModSkills
                                 }
                                 if (recipe3.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement2 in recipe3.m_resources)
                                     {
                                         if (requirement2 == null)
@@ -2258,130 +2260,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement2.m_resItem;
-                                                C0rA1 = requirement2.m_amount;
-                                                C0m1 = C0rA1 / num4;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement2.m_resItem;
+                                                OriginalAmount1 = requirement2.m_amount;
+                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m1;
+                                                    requirement2.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement2.m_resItem;
-                                                C0rA2 = requirement2.m_amount;
-                                                C0m2 = C0rA2 / num4;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement2.m_resItem;
+                                                OriginalAmount2 = requirement2.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m2;
+                                                    requirement2.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement2.m_resItem;
-                                                C0rA3 = requirement2.m_amount;
-                                                C0m3 = C0rA3 / num4;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement2.m_resItem;
+                                                OriginalAmount3 = requirement2.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m3;
+                                                    requirement2.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement2.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement2.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement2.m_resItem;
-                                            C0rA4 = requirement2.m_amount;
-                                            C0m4 = C0rA4 / num4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement2.m_resItem;
+                                            OriginalAmount4 = requirement2.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement2.m_amount = (int)C0m4;
+                                                requirement2.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement2.m_resItem;
-                                                C0rAPL1 = requirement2.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 / num4;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement2.m_resItem;
-                                                C0rAPL2 = requirement2.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 / num4;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement2.m_resItem;
-                                                C0rAPL3 = requirement2.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 / num4;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement2.m_resItem;
-                                                C0rAPL4 = requirement2.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 / num4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -2399,7 +2401,7 @@ namespace MoreSkills.ModSkills
                             {
                                 if (recipe4.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement3 in recipe4.m_resources)
                                     {
                                         if (requirement3 == null)
@@ -2410,130 +2412,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement3.m_resItem;
-                                                C0rA1 = requirement3.m_amount;
-                                                C0m1 = C0rA1;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement3.m_resItem;
+                                                OriginalAmount1 = requirement3.m_amount;
+                                                ScaledAmount1 = OriginalAmount1;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m1;
+                                                    requirement3.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement3.m_resItem;
-                                                C0rA2 = requirement3.m_amount;
-                                                C0m2 = C0rA2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement3.m_resItem;
+                                                OriginalAmount2 = requirement3.m_amount;
+                                                ScaledAmount2 = OriginalAmount2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m2;
+                                                    requirement3.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement3.m_resItem;
-                                                C0rA3 = requirement3.m_amount;
-                                                C0m3 = C0rA3;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement3.m_resItem;
+                                                OriginalAmount3 = requirement3.m_amount;
+                                                ScaledAmount3 = OriginalAmount3;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m3;
+                                                    requirement3.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement3.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement3.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement3.m_resItem;
-                                            C0rA4 = requirement3.m_amount;
-                                            C0m4 = C0rA4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement3.m_resItem;
+                                            OriginalAmount4 = requirement3.m_amount;
+                                            ScaledAmount4 = OriginalAmount4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement3.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement3.m_amount = (int)C0m4;
+                                                requirement3.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement3.m_resItem;
-                                                C0rAPL1 = requirement3.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement3.m_resItem;
-                                                C0rAPL2 = requirement3.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement3.m_resItem;
-                                                C0rAPL3 = requirement3.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement3.m_resItem;
-                                                C0rAPL4 = requirement3.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -2569,7 +2571,7 @@ namespace MoreSkills.ModSkills
                     {
                         if (!(recipe == null) && !(recipe.m_item == null))
                         {
-                            // Counting follows the current selection, not C0oI. The costs counted
+                            // Counting follows the current selection, not OverriddenItem. The costs counted
                             // are the ones this recipe holds now.
                             if (recipe.m_item != MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                             {
@@ -2595,8 +2597,8 @@ namespace MoreSkills.ModSkills
                     {
                         if (!(recipe2 == null) && !(recipe2.m_item == null))
                         {
-                            // Only the recipe recorded in C0oI is restored.
-                            if (recipe2.m_item != C0oI)
+                            // Only the recipe recorded in OverriddenItem is restored.
+                            if (recipe2.m_item != OverriddenItem)
                             {
                                 continue;
                             }
@@ -2610,79 +2612,79 @@ namespace MoreSkills.ModSkills
                                 {
                                     break;
                                 }
-                                if (C0rI1 == val2.m_resItem)
+                                if (ResourceItem1 == val2.m_resItem)
                                 {
                                     if (val2.m_amount >= 1)
                                     {
-                                        val2.m_amount = C0rA1;
-                                        C0rA1 = 0;
-                                        C0m1 = 0f;
-                                        C0rI1 = null;
+                                        val2.m_amount = OriginalAmount1;
+                                        OriginalAmount1 = 0;
+                                        ScaledAmount1 = 0f;
+                                        ResourceItem1 = null;
                                     }
-                                } else if (C0rI2 == val2.m_resItem)
+                                } else if (ResourceItem2 == val2.m_resItem)
                                 {
                                     if (val2.m_amount >= 1)
                                     {
-                                        val2.m_amount = C0rA2;
-                                        C0rA2 = 0;
-                                        C0m2 = 0f;
-                                        C0rI2 = null;
+                                        val2.m_amount = OriginalAmount2;
+                                        OriginalAmount2 = 0;
+                                        ScaledAmount2 = 0f;
+                                        ResourceItem2 = null;
                                     }
-                                } else if (C0rI3 == val2.m_resItem)
+                                } else if (ResourceItem3 == val2.m_resItem)
                                 {
                                     if (val2.m_amount >= 1)
                                     {
-                                        val2.m_amount = C0rA3;
-                                        C0rA3 = 0;
-                                        C0m3 = 0f;
-                                        C0rI3 = null;
+                                        val2.m_amount = OriginalAmount3;
+                                        OriginalAmount3 = 0;
+                                        ScaledAmount3 = 0f;
+                                        ResourceItem3 = null;
                                     }
-                                } else if (C0rI4 == val2.m_resItem && val2.m_amount >= 1)
+                                } else if (ResourceItem4 == val2.m_resItem && val2.m_amount >= 1)
                                 {
-                                    val2.m_amount = C0rA4;
-                                    C0rA4 = 0;
-                                    C0m4 = 0f;
-                                    C0rI4 = null;
+                                    val2.m_amount = OriginalAmount4;
+                                    OriginalAmount4 = 0;
+                                    ScaledAmount4 = 0f;
+                                    ResourceItem4 = null;
                                 }
-                                if (C0rIPL1 == val2.m_resItem)
+                                if (ResourceItemPerLevel1 == val2.m_resItem)
                                 {
                                     if (val2.m_amountPerLevel >= 1)
                                     {
-                                        val2.m_amountPerLevel = C0rAPL1;
-                                        C0rAPL1 = 0;
-                                        C0mPL1 = 0f;
-                                        C0rIPL1 = null;
+                                        val2.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        OriginalAmountPerLevel1 = 0;
+                                        ScaledAmountPerLevel1 = 0f;
+                                        ResourceItemPerLevel1 = null;
                                     }
-                                } else if (C0rIPL2 == val2.m_resItem)
+                                } else if (ResourceItemPerLevel2 == val2.m_resItem)
                                 {
                                     if (val2.m_amountPerLevel >= 1)
                                     {
-                                        val2.m_amountPerLevel = C0rAPL2;
-                                        C0rAPL2 = 0;
-                                        C0mPL2 = 0f;
-                                        C0rIPL2 = null;
+                                        val2.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        OriginalAmountPerLevel2 = 0;
+                                        ScaledAmountPerLevel2 = 0f;
+                                        ResourceItemPerLevel2 = null;
                                     }
-                                } else if (C0rIPL3 == val2.m_resItem)
+                                } else if (ResourceItemPerLevel3 == val2.m_resItem)
                                 {
                                     if (val2.m_amountPerLevel >= 1)
                                     {
-                                        val2.m_amountPerLevel = C0rAPL3;
-                                        C0rAPL3 = 0;
-                                        C0mPL3 = 0f;
-                                        C0rIPL3 = null;
+                                        val2.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        OriginalAmountPerLevel3 = 0;
+                                        ScaledAmountPerLevel3 = 0f;
+                                        ResourceItemPerLevel3 = null;
                                     }
-                                } else if (C0rIPL4 == val2.m_resItem && val2.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == val2.m_resItem && val2.m_amountPerLevel >= 1)
                                 {
-                                    val2.m_amountPerLevel = C0rAPL4;
-                                    C0rAPL4 = 0;
-                                    C0mPL4 = 0f;
-                                    C0rIPL4 = null;
+                                    val2.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    OriginalAmountPerLevel4 = 0;
+                                    ScaledAmountPerLevel4 = 0f;
+                                    ResourceItemPerLevel4 = null;
                                 }
                             }
                         }
                     }
                     // Cleared so that the rescale below records the recipe again.
-                    C0oI = null;
+                    OverriddenItem = null;
                     // Rescaling here reads the level from before the RaiseSkill call at the end of
                     // this method. The gain from this craft therefore shows in the costs only at
                     // the next rescale.
@@ -2705,7 +2707,7 @@ namespace MoreSkills.ModSkills
                                 // override without reopening the menu.
                                 if (recipe3.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement in recipe3.m_resources)
                                     {
                                         if (requirement == null)
@@ -2716,130 +2718,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement.m_resItem;
-                                                C0rA1 = requirement.m_amount;
-                                                C0m1 = C0rA1 * num2;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement.m_resItem;
+                                                OriginalAmount1 = requirement.m_amount;
+                                                ScaledAmount1 = OriginalAmount1 * num2;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m1;
+                                                    requirement.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement.m_resItem;
-                                                C0rA2 = requirement.m_amount;
-                                                C0m2 = C0rA2 * num2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement.m_resItem;
+                                                OriginalAmount2 = requirement.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m2;
+                                                    requirement.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement.m_resItem;
-                                                C0rA3 = requirement.m_amount;
-                                                C0m3 = C0rA3 * num2;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement.m_resItem;
+                                                OriginalAmount3 = requirement.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amount = (int)C0m3;
+                                                    requirement.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement.m_resItem;
-                                            C0rA4 = requirement.m_amount;
-                                            C0m4 = C0rA4 * num2;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement.m_resItem;
+                                            OriginalAmount4 = requirement.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement.m_amount = (int)C0m4;
+                                                requirement.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement.m_resItem;
-                                                C0rAPL1 = requirement.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 * num2;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement.m_resItem;
-                                                C0rAPL2 = requirement.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 * num2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement.m_resItem;
-                                                C0rAPL3 = requirement.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 * num2;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement.m_resItem;
-                                                C0rAPL4 = requirement.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 * num2;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -2867,7 +2869,7 @@ namespace MoreSkills.ModSkills
                                 }
                                 if (recipe4.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement2 in recipe4.m_resources)
                                     {
                                         if (requirement2 == null)
@@ -2878,130 +2880,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement2.m_resItem;
-                                                C0rA1 = requirement2.m_amount;
-                                                C0m1 = C0rA1 / num4;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement2.m_resItem;
+                                                OriginalAmount1 = requirement2.m_amount;
+                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m1;
+                                                    requirement2.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement2.m_resItem;
-                                                C0rA2 = requirement2.m_amount;
-                                                C0m2 = C0rA2 / num4;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement2.m_resItem;
+                                                OriginalAmount2 = requirement2.m_amount;
+                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m2;
+                                                    requirement2.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement2.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement2.m_resItem;
-                                                C0rA3 = requirement2.m_amount;
-                                                C0m3 = C0rA3 / num4;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement2.m_resItem;
+                                                OriginalAmount3 = requirement2.m_amount;
+                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amount = (int)C0m3;
+                                                    requirement2.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement2.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement2.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement2.m_resItem;
-                                            C0rA4 = requirement2.m_amount;
-                                            C0m4 = C0rA4 / num4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement2.m_resItem;
+                                            OriginalAmount4 = requirement2.m_amount;
+                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement2.m_amount = (int)C0m4;
+                                                requirement2.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement2.m_resItem;
-                                                C0rAPL1 = requirement2.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1 / num4;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement2.m_resItem;
-                                                C0rAPL2 = requirement2.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2 / num4;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement2.m_resItem;
-                                                C0rAPL3 = requirement2.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3 / num4;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement2.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement2.m_resItem;
-                                                C0rAPL4 = requirement2.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4 / num4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement2.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement2.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement2.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }
@@ -3019,7 +3021,7 @@ namespace MoreSkills.ModSkills
                             {
                                 if (recipe5.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
-                                    C0oI = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
+                                    OverriddenItem = MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item;
                                     foreach (Piece.Requirement requirement3 in recipe5.m_resources)
                                     {
                                         if (requirement3 == null)
@@ -3030,130 +3032,130 @@ namespace MoreSkills.ModSkills
                                         {
                                             break;
                                         }
-                                        if (C0rI1 == null)
+                                        if (ResourceItem1 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI1 = requirement3.m_resItem;
-                                                C0rA1 = requirement3.m_amount;
-                                                C0m1 = C0rA1;
-                                                if (C0m1 < 1f)
+                                                ResourceItem1 = requirement3.m_resItem;
+                                                OriginalAmount1 = requirement3.m_amount;
+                                                ScaledAmount1 = OriginalAmount1;
+                                                if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m1;
+                                                    requirement3.m_amount = (int)ScaledAmount1;
                                                 }
                                             }
-                                        } else if (C0rI2 == null)
+                                        } else if (ResourceItem2 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI2 = requirement3.m_resItem;
-                                                C0rA2 = requirement3.m_amount;
-                                                C0m2 = C0rA2;
-                                                if (C0m2 < 1f)
+                                                ResourceItem2 = requirement3.m_resItem;
+                                                OriginalAmount2 = requirement3.m_amount;
+                                                ScaledAmount2 = OriginalAmount2;
+                                                if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m2;
+                                                    requirement3.m_amount = (int)ScaledAmount2;
                                                 }
                                             }
-                                        } else if (C0rI3 == null)
+                                        } else if (ResourceItem3 == null)
                                         {
                                             if (requirement3.m_amount >= 1)
                                             {
-                                                C0rI3 = requirement3.m_resItem;
-                                                C0rA3 = requirement3.m_amount;
-                                                C0m3 = C0rA3;
-                                                if (C0m3 < 1f)
+                                                ResourceItem3 = requirement3.m_resItem;
+                                                OriginalAmount3 = requirement3.m_amount;
+                                                ScaledAmount3 = OriginalAmount3;
+                                                if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement3.m_amount = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amount = (int)C0m3;
+                                                    requirement3.m_amount = (int)ScaledAmount3;
                                                 }
                                             }
-                                        } else if (C0rI4 == null && requirement3.m_amount >= 1)
+                                        } else if (ResourceItem4 == null && requirement3.m_amount >= 1)
                                         {
-                                            C0rI4 = requirement3.m_resItem;
-                                            C0rA4 = requirement3.m_amount;
-                                            C0m4 = C0rA4;
-                                            if (C0m4 < 1f)
+                                            ResourceItem4 = requirement3.m_resItem;
+                                            OriginalAmount4 = requirement3.m_amount;
+                                            ScaledAmount4 = OriginalAmount4;
+                                            if (ScaledAmount4 < 1f)
                                             {
                                                 requirement3.m_amount = 1;
                                             }
                                             else
                                             {
-                                                requirement3.m_amount = (int)C0m4;
+                                                requirement3.m_amount = (int)ScaledAmount4;
                                             }
                                         }
-                                        if (C0rIPL1 == null)
+                                        if (ResourceItemPerLevel1 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL1 = requirement3.m_resItem;
-                                                C0rAPL1 = requirement3.m_amountPerLevel;
-                                                C0mPL1 = C0rAPL1;
-                                                if (C0mPL1 < 1f)
+                                                ResourceItemPerLevel1 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel1 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1;
+                                                if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL1;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel1;
                                                 }
                                             }
-                                        } else if (C0rIPL2 == null)
+                                        } else if (ResourceItemPerLevel2 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL2 = requirement3.m_resItem;
-                                                C0rAPL2 = requirement3.m_amountPerLevel;
-                                                C0mPL2 = C0rAPL2;
-                                                if (C0mPL2 < 1f)
+                                                ResourceItemPerLevel2 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel2 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2;
+                                                if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL2;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel2;
                                                 }
                                             }
-                                        } else if (C0rIPL3 == null)
+                                        } else if (ResourceItemPerLevel3 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL3 = requirement3.m_resItem;
-                                                C0rAPL3 = requirement3.m_amountPerLevel;
-                                                C0mPL3 = C0rAPL3;
-                                                if (C0mPL3 < 1f)
+                                                ResourceItemPerLevel3 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel3 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3;
+                                                if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL3;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel3;
                                                 }
                                             }
-                                        } else if (C0rIPL4 == null)
+                                        } else if (ResourceItemPerLevel4 == null)
                                         {
                                             if (requirement3.m_amountPerLevel >= 1)
                                             {
-                                                C0rIPL4 = requirement3.m_resItem;
-                                                C0rAPL4 = requirement3.m_amountPerLevel;
-                                                C0mPL4 = C0rAPL4;
-                                                if (C0mPL4 < 1f)
+                                                ResourceItemPerLevel4 = requirement3.m_resItem;
+                                                OriginalAmountPerLevel4 = requirement3.m_amountPerLevel;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4;
+                                                if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement3.m_amountPerLevel = 1;
                                                 }
                                                 else
                                                 {
-                                                    requirement3.m_amountPerLevel = (int)C0mPL4;
+                                                    requirement3.m_amountPerLevel = (int)ScaledAmountPerLevel4;
                                                 }
                                             }
                                         }

@@ -226,7 +226,7 @@ namespace MoreSkills.Tests
                 Select(axe);
                 gui.Show();
                 Assert.Equal("4+2, 6+3, 2+0", Costs(axe));
-                Assert.Null(MoreSkills_Crafting.C0oI);
+                Assert.Null(MoreSkills_Crafting.OverriddenItem);
             }
             finally
             {
