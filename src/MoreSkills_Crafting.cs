@@ -137,13 +137,13 @@ namespace MoreSkills.ModSkills
                     // same whole number against the midpoint.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
-                        float num = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // Below the midpoint the cost multiplier falls in a straight line from
                         // CraftingLevelMultiplier at level 0 to exactly 1 at the midpoint. The
                         // /100 and the *100 cancel, so this is mult − (level / mid) × (mult − 1).
                         // With multiplier 2, midpoint 50 and level 25 it gives 2 − 0.5 × 1 = 1.5,
                         // and a cost of 10 becomes 15.
-                        float num2 = MoreSkills_Config.CraftingLevelMultiplier.Value - num / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
+                        float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             // Unity's == treats destroyed objects as null as well. Recipes with no
@@ -193,7 +193,7 @@ namespace MoreSkills.ModSkills
                                                 OriginalAmount1 = requirement.m_amount;
                                                 // ScaledAmount1 keeps the unrounded result. For example, an
                                                 // original of 5 at multiplier 1.5 gives 7.5.
-                                                ScaledAmount1 = OriginalAmount1 * num2;
+                                                ScaledAmount1 = OriginalAmount1 * costMultiplier;
                                                 // The (int) cast truncates, so 7.5 becomes 7. Any
                                                 // result under 1 is raised to 1, so a scaled cost is
                                                 // never below 1.
@@ -212,7 +212,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement.m_resItem;
                                                 OriginalAmount2 = requirement.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                ScaledAmount2 = OriginalAmount2 * costMultiplier;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -228,7 +228,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement.m_resItem;
                                                 OriginalAmount3 = requirement.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                ScaledAmount3 = OriginalAmount3 * costMultiplier;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -242,7 +242,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement.m_resItem;
                                             OriginalAmount4 = requirement.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            ScaledAmount4 = OriginalAmount4 * costMultiplier;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
@@ -263,7 +263,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * costMultiplier;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -279,7 +279,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * costMultiplier;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -295,7 +295,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * costMultiplier;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -311,7 +311,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * costMultiplier;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -329,13 +329,13 @@ namespace MoreSkills.ModSkills
                     } else if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) > MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
                         // The same floored level as in the comparison above.
-                        float num3 = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // Above the midpoint the divisor rises in a straight line from 1 at the
                         // midpoint to CraftingLevelDivider at level 100. The /100 and the *100
                         // cancel, so this is 1 + (level − mid) / (100 − mid) × (div − 1). With
                         // divider 2, midpoint 50 and level 75 it gives 1 + 0.5 × 1 = 1.5, and a
                         // cost of 10 becomes 10 / 1.5 = 6.67, cut to 6.
-                        float num4 = 1f + (num3 - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
+                        float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe2 in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             if (!(recipe2 == null) && !(recipe2.m_item == null))
@@ -372,7 +372,7 @@ namespace MoreSkills.ModSkills
                                                 // example, an original of 3 at divisor 1.5 gives 2,
                                                 // and an original of 1 at divisor 2 gives 0.5, which
                                                 // is lifted to 1.
-                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                ScaledAmount1 = OriginalAmount1 / costDivisor;
                                                 if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -388,7 +388,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement2.m_resItem;
                                                 OriginalAmount2 = requirement2.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                ScaledAmount2 = OriginalAmount2 / costDivisor;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -404,7 +404,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement2.m_resItem;
                                                 OriginalAmount3 = requirement2.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                ScaledAmount3 = OriginalAmount3 / costDivisor;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -418,7 +418,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement2.m_resItem;
                                             OriginalAmount4 = requirement2.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            ScaledAmount4 = OriginalAmount4 / costDivisor;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
@@ -434,7 +434,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / costDivisor;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -450,7 +450,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / costDivisor;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -466,7 +466,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / costDivisor;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -482,7 +482,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / costDivisor;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -901,10 +901,10 @@ namespace MoreSkills.ModSkills
                     // the recipe selected now.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
-                        float num = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // The same multiplier as in Show: mult − (level / mid) × (mult − 1), which
                         // is 1 at the midpoint.
-                        float num2 = MoreSkills_Config.CraftingLevelMultiplier.Value - num / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
+                        float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe2 in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             if (!(recipe2 == null) && !(recipe2.m_item == null))
@@ -937,7 +937,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem1 = requirement.m_resItem;
                                                 OriginalAmount1 = requirement.m_amount;
-                                                ScaledAmount1 = OriginalAmount1 * num2;
+                                                ScaledAmount1 = OriginalAmount1 * costMultiplier;
                                                 if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -953,7 +953,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement.m_resItem;
                                                 OriginalAmount2 = requirement.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                ScaledAmount2 = OriginalAmount2 * costMultiplier;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -969,7 +969,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement.m_resItem;
                                                 OriginalAmount3 = requirement.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                ScaledAmount3 = OriginalAmount3 * costMultiplier;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -983,7 +983,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement.m_resItem;
                                             OriginalAmount4 = requirement.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            ScaledAmount4 = OriginalAmount4 * costMultiplier;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
@@ -999,7 +999,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * costMultiplier;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -1015,7 +1015,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * costMultiplier;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -1031,7 +1031,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * costMultiplier;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -1047,7 +1047,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * costMultiplier;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -1065,10 +1065,10 @@ namespace MoreSkills.ModSkills
                     } else if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) > MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
                         // The same floored level as in the comparison above.
-                        float num3 = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // The same divisor as in Show: 1 + (level − mid) / (100 − mid) × (div −
                         // 1).
-                        float num4 = 1f + (num3 - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
+                        float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             if (!(recipe3 == null) && !(recipe3.m_item == null))
@@ -1098,7 +1098,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem1 = requirement2.m_resItem;
                                                 OriginalAmount1 = requirement2.m_amount;
-                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                ScaledAmount1 = OriginalAmount1 / costDivisor;
                                                 if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -1114,7 +1114,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement2.m_resItem;
                                                 OriginalAmount2 = requirement2.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                ScaledAmount2 = OriginalAmount2 / costDivisor;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -1130,7 +1130,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement2.m_resItem;
                                                 OriginalAmount3 = requirement2.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                ScaledAmount3 = OriginalAmount3 / costDivisor;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -1144,7 +1144,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement2.m_resItem;
                                             OriginalAmount4 = requirement2.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            ScaledAmount4 = OriginalAmount4 / costDivisor;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
@@ -1160,7 +1160,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / costDivisor;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -1176,7 +1176,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / costDivisor;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -1192,7 +1192,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / costDivisor;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -1208,7 +1208,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / costDivisor;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -1490,10 +1490,10 @@ namespace MoreSkills.ModSkills
                     // Rescales the currently selected recipe from the current crafting level.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
-                        float num = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // The multiplier is mult − (level / mid) × (mult − 1), falling to 1 at the
                         // midpoint.
-                        float num2 = MoreSkills_Config.CraftingLevelMultiplier.Value - num / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
+                        float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe2 in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             if (!(recipe2 == null) && !(recipe2.m_item == null))
@@ -1522,7 +1522,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem1 = requirement.m_resItem;
                                                 OriginalAmount1 = requirement.m_amount;
-                                                ScaledAmount1 = OriginalAmount1 * num2;
+                                                ScaledAmount1 = OriginalAmount1 * costMultiplier;
                                                 if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -1538,7 +1538,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement.m_resItem;
                                                 OriginalAmount2 = requirement.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                ScaledAmount2 = OriginalAmount2 * costMultiplier;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -1554,7 +1554,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement.m_resItem;
                                                 OriginalAmount3 = requirement.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                ScaledAmount3 = OriginalAmount3 * costMultiplier;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -1568,7 +1568,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement.m_resItem;
                                             OriginalAmount4 = requirement.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            ScaledAmount4 = OriginalAmount4 * costMultiplier;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
@@ -1584,7 +1584,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * costMultiplier;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -1600,7 +1600,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * costMultiplier;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -1616,7 +1616,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * costMultiplier;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -1632,7 +1632,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * costMultiplier;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -1649,10 +1649,10 @@ namespace MoreSkills.ModSkills
                         }
                     } else if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) > MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
-                        float num3 = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // The divisor is 1 + (level − mid) / (100 − mid) × (div − 1), rising from
                         // 1 at the midpoint.
-                        float num4 = 1f + (num3 - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
+                        float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             if (!(recipe3 == null) && !(recipe3.m_item == null))
@@ -1682,7 +1682,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem1 = requirement2.m_resItem;
                                                 OriginalAmount1 = requirement2.m_amount;
-                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                ScaledAmount1 = OriginalAmount1 / costDivisor;
                                                 if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -1698,7 +1698,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement2.m_resItem;
                                                 OriginalAmount2 = requirement2.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                ScaledAmount2 = OriginalAmount2 / costDivisor;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -1714,7 +1714,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement2.m_resItem;
                                                 OriginalAmount3 = requirement2.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                ScaledAmount3 = OriginalAmount3 / costDivisor;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -1728,7 +1728,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement2.m_resItem;
                                             OriginalAmount4 = requirement2.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            ScaledAmount4 = OriginalAmount4 / costDivisor;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
@@ -1744,7 +1744,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / costDivisor;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -1760,7 +1760,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / costDivisor;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -1776,7 +1776,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / costDivisor;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -1792,7 +1792,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / costDivisor;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -2074,10 +2074,10 @@ namespace MoreSkills.ModSkills
                     // Rescales the currently selected recipe from the current crafting level.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
-                        float num = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // The multiplier is mult − (level / mid) × (mult − 1), falling to 1 at the
                         // midpoint.
-                        float num2 = MoreSkills_Config.CraftingLevelMultiplier.Value - num / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
+                        float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe2 in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             if (!(recipe2 == null) && !(recipe2.m_item == null))
@@ -2106,7 +2106,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem1 = requirement.m_resItem;
                                                 OriginalAmount1 = requirement.m_amount;
-                                                ScaledAmount1 = OriginalAmount1 * num2;
+                                                ScaledAmount1 = OriginalAmount1 * costMultiplier;
                                                 if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -2122,7 +2122,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement.m_resItem;
                                                 OriginalAmount2 = requirement.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                ScaledAmount2 = OriginalAmount2 * costMultiplier;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -2138,7 +2138,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement.m_resItem;
                                                 OriginalAmount3 = requirement.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                ScaledAmount3 = OriginalAmount3 * costMultiplier;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -2152,7 +2152,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement.m_resItem;
                                             OriginalAmount4 = requirement.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            ScaledAmount4 = OriginalAmount4 * costMultiplier;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
@@ -2168,7 +2168,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * costMultiplier;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -2184,7 +2184,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * costMultiplier;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -2200,7 +2200,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * costMultiplier;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -2216,7 +2216,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * costMultiplier;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -2233,10 +2233,10 @@ namespace MoreSkills.ModSkills
                         }
                     } else if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) > MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
-                        float num3 = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // The divisor is 1 + (level − mid) / (100 − mid) × (div − 1), rising from
                         // 1 at the midpoint.
-                        float num4 = 1f + (num3 - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
+                        float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             if (!(recipe3 == null) && !(recipe3.m_item == null))
@@ -2266,7 +2266,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem1 = requirement2.m_resItem;
                                                 OriginalAmount1 = requirement2.m_amount;
-                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                ScaledAmount1 = OriginalAmount1 / costDivisor;
                                                 if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -2282,7 +2282,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement2.m_resItem;
                                                 OriginalAmount2 = requirement2.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                ScaledAmount2 = OriginalAmount2 / costDivisor;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -2298,7 +2298,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement2.m_resItem;
                                                 OriginalAmount3 = requirement2.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                ScaledAmount3 = OriginalAmount3 / costDivisor;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -2312,7 +2312,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement2.m_resItem;
                                             OriginalAmount4 = requirement2.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            ScaledAmount4 = OriginalAmount4 / costDivisor;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
@@ -2328,7 +2328,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / costDivisor;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -2344,7 +2344,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / costDivisor;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -2360,7 +2360,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / costDivisor;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -2376,7 +2376,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / costDivisor;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -2690,10 +2690,10 @@ namespace MoreSkills.ModSkills
                     // the next rescale.
                     if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) < MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
-                        float num = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // The multiplier is mult − (level / mid) × (mult − 1), falling to 1 at the
                         // midpoint.
-                        float num2 = MoreSkills_Config.CraftingLevelMultiplier.Value - num / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
+                        float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             if (!(recipe3 == null) && !(recipe3.m_item == null))
@@ -2724,7 +2724,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem1 = requirement.m_resItem;
                                                 OriginalAmount1 = requirement.m_amount;
-                                                ScaledAmount1 = OriginalAmount1 * num2;
+                                                ScaledAmount1 = OriginalAmount1 * costMultiplier;
                                                 if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -2740,7 +2740,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement.m_resItem;
                                                 OriginalAmount2 = requirement.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 * num2;
+                                                ScaledAmount2 = OriginalAmount2 * costMultiplier;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -2756,7 +2756,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement.m_resItem;
                                                 OriginalAmount3 = requirement.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 * num2;
+                                                ScaledAmount3 = OriginalAmount3 * costMultiplier;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement.m_amount = 1;
@@ -2770,7 +2770,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement.m_resItem;
                                             OriginalAmount4 = requirement.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 * num2;
+                                            ScaledAmount4 = OriginalAmount4 * costMultiplier;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement.m_amount = 1;
@@ -2786,7 +2786,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * num2;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 * costMultiplier;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -2802,7 +2802,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * num2;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 * costMultiplier;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -2818,7 +2818,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * num2;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 * costMultiplier;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -2834,7 +2834,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * num2;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 * costMultiplier;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement.m_amountPerLevel = 1;
@@ -2853,10 +2853,10 @@ namespace MoreSkills.ModSkills
                     else if (Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f) > MoreSkills_Config.CraftingMiddleLevel.Value)
                     {
                         // The same floored level as in the comparison above.
-                        float num3 = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
+                        float craftingLevel = Mathf.Floor(MoreSkills_Instances._player.GetSkillFactor(CraftingSkill) * 100f + 0.0001f);
                         // The divisor is 1 + (level − mid) / (100 − mid) × (div − 1), rising from
                         // 1 at the midpoint.
-                        float num4 = 1f + (num3 - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
+                        float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe4 in MoreSkills_Instances._objectDB.m_recipes)
                         {
                             if (!(recipe4 == null) && !(recipe4.m_item == null))
@@ -2886,7 +2886,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem1 = requirement2.m_resItem;
                                                 OriginalAmount1 = requirement2.m_amount;
-                                                ScaledAmount1 = OriginalAmount1 / num4;
+                                                ScaledAmount1 = OriginalAmount1 / costDivisor;
                                                 if (ScaledAmount1 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -2902,7 +2902,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem2 = requirement2.m_resItem;
                                                 OriginalAmount2 = requirement2.m_amount;
-                                                ScaledAmount2 = OriginalAmount2 / num4;
+                                                ScaledAmount2 = OriginalAmount2 / costDivisor;
                                                 if (ScaledAmount2 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -2918,7 +2918,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItem3 = requirement2.m_resItem;
                                                 OriginalAmount3 = requirement2.m_amount;
-                                                ScaledAmount3 = OriginalAmount3 / num4;
+                                                ScaledAmount3 = OriginalAmount3 / costDivisor;
                                                 if (ScaledAmount3 < 1f)
                                                 {
                                                     requirement2.m_amount = 1;
@@ -2932,7 +2932,7 @@ namespace MoreSkills.ModSkills
                                         {
                                             ResourceItem4 = requirement2.m_resItem;
                                             OriginalAmount4 = requirement2.m_amount;
-                                            ScaledAmount4 = OriginalAmount4 / num4;
+                                            ScaledAmount4 = OriginalAmount4 / costDivisor;
                                             if (ScaledAmount4 < 1f)
                                             {
                                                 requirement2.m_amount = 1;
@@ -2948,7 +2948,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel1 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel1 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / num4;
+                                                ScaledAmountPerLevel1 = OriginalAmountPerLevel1 / costDivisor;
                                                 if (ScaledAmountPerLevel1 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -2964,7 +2964,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel2 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel2 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / num4;
+                                                ScaledAmountPerLevel2 = OriginalAmountPerLevel2 / costDivisor;
                                                 if (ScaledAmountPerLevel2 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -2980,7 +2980,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel3 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel3 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / num4;
+                                                ScaledAmountPerLevel3 = OriginalAmountPerLevel3 / costDivisor;
                                                 if (ScaledAmountPerLevel3 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
@@ -2996,7 +2996,7 @@ namespace MoreSkills.ModSkills
                                             {
                                                 ResourceItemPerLevel4 = requirement2.m_resItem;
                                                 OriginalAmountPerLevel4 = requirement2.m_amountPerLevel;
-                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / num4;
+                                                ScaledAmountPerLevel4 = OriginalAmountPerLevel4 / costDivisor;
                                                 if (ScaledAmountPerLevel4 < 1f)
                                                 {
                                                     requirement2.m_amountPerLevel = 1;
