@@ -687,11 +687,11 @@ namespace MoreSkills.ModSkills
                             {
                                 continue;
                             }
-                            foreach (Piece.Requirement val in recipe.m_resources)
+                            foreach (Piece.Requirement requirement in recipe.m_resources)
                             {
                                 // Requirements with no resource item could never have been matched
                                 // to a slot.
-                                if (val == null || val.m_resItem == null)
+                                if (requirement == null || requirement.m_resItem == null)
                                 {
                                     continue;
                                 }
@@ -703,72 +703,72 @@ namespace MoreSkills.ModSkills
                                 // slot is written back and freed only when the current amount is
                                 // at least 1. Every amount written by the scaling passes meets
                                 // that. Once freed, the slot can be claimed again.
-                                if (ResourceItem1 == val.m_resItem)
+                                if (ResourceItem1 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount1;
+                                        requirement.m_amount = OriginalAmount1;
                                         OriginalAmount1 = 0;
                                         ScaledAmount1 = 0f;
                                         ResourceItem1 = null;
                                     }
-                                } else if (ResourceItem2 == val.m_resItem)
+                                } else if (ResourceItem2 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount2;
+                                        requirement.m_amount = OriginalAmount2;
                                         OriginalAmount2 = 0;
                                         ScaledAmount2 = 0f;
                                         ResourceItem2 = null;
                                     }
-                                } else if (ResourceItem3 == val.m_resItem)
+                                } else if (ResourceItem3 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount3;
+                                        requirement.m_amount = OriginalAmount3;
                                         OriginalAmount3 = 0;
                                         ScaledAmount3 = 0f;
                                         ResourceItem3 = null;
                                     }
-                                } else if (ResourceItem4 == val.m_resItem && val.m_amount >= 1)
+                                } else if (ResourceItem4 == requirement.m_resItem && requirement.m_amount >= 1)
                                 {
-                                    val.m_amount = OriginalAmount4;
+                                    requirement.m_amount = OriginalAmount4;
                                     OriginalAmount4 = 0;
                                     ScaledAmount4 = 0f;
                                     ResourceItem4 = null;
                                 }
                                 // Per-level slots are matched on their own. A requirement saved in
                                 // both chains therefore gets both amounts back.
-                                if (ResourceItemPerLevel1 == val.m_resItem)
+                                if (ResourceItemPerLevel1 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel1;
                                         OriginalAmountPerLevel1 = 0;
                                         ScaledAmountPerLevel1 = 0f;
                                         ResourceItemPerLevel1 = null;
                                     }
-                                } else if (ResourceItemPerLevel2 == val.m_resItem)
+                                } else if (ResourceItemPerLevel2 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel2;
                                         OriginalAmountPerLevel2 = 0;
                                         ScaledAmountPerLevel2 = 0f;
                                         ResourceItemPerLevel2 = null;
                                     }
-                                } else if (ResourceItemPerLevel3 == val.m_resItem)
+                                } else if (ResourceItemPerLevel3 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel3;
                                         OriginalAmountPerLevel3 = 0;
                                         ScaledAmountPerLevel3 = 0f;
                                         ResourceItemPerLevel3 = null;
                                     }
-                                } else if (ResourceItemPerLevel4 == val.m_resItem && val.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == requirement.m_resItem && requirement.m_amountPerLevel >= 1)
                                 {
-                                    val.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    requirement.m_amountPerLevel = OriginalAmountPerLevel4;
                                     OriginalAmountPerLevel4 = 0;
                                     ScaledAmountPerLevel4 = 0f;
                                     ResourceItemPerLevel4 = null;
@@ -813,9 +813,9 @@ namespace MoreSkills.ModSkills
                             {
                                 continue;
                             }
-                            foreach (Piece.Requirement val in recipe.m_resources)
+                            foreach (Piece.Requirement requirement in recipe.m_resources)
                             {
-                                if (val == null || val.m_resItem == null)
+                                if (requirement == null || requirement.m_resItem == null)
                                 {
                                     continue;
                                 }
@@ -823,70 +823,70 @@ namespace MoreSkills.ModSkills
                                 {
                                     break;
                                 }
-                                if (ResourceItem1 == val.m_resItem)
+                                if (ResourceItem1 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount1;
+                                        requirement.m_amount = OriginalAmount1;
                                         OriginalAmount1 = 0;
                                         ScaledAmount1 = 0f;
                                         ResourceItem1 = null;
                                     }
-                                } else if (ResourceItem2 == val.m_resItem)
+                                } else if (ResourceItem2 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount2;
+                                        requirement.m_amount = OriginalAmount2;
                                         OriginalAmount2 = 0;
                                         ScaledAmount2 = 0f;
                                         ResourceItem2 = null;
                                     }
-                                } else if (ResourceItem3 == val.m_resItem)
+                                } else if (ResourceItem3 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount3;
+                                        requirement.m_amount = OriginalAmount3;
                                         OriginalAmount3 = 0;
                                         ScaledAmount3 = 0f;
                                         ResourceItem3 = null;
                                     }
-                                } else if (ResourceItem4 == val.m_resItem && val.m_amount >= 1)
+                                } else if (ResourceItem4 == requirement.m_resItem && requirement.m_amount >= 1)
                                 {
-                                    val.m_amount = OriginalAmount4;
+                                    requirement.m_amount = OriginalAmount4;
                                     OriginalAmount4 = 0;
                                     ScaledAmount4 = 0f;
                                     ResourceItem4 = null;
                                 }
-                                if (ResourceItemPerLevel1 == val.m_resItem)
+                                if (ResourceItemPerLevel1 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel1;
                                         OriginalAmountPerLevel1 = 0;
                                         ScaledAmountPerLevel1 = 0f;
                                         ResourceItemPerLevel1 = null;
                                     }
-                                } else if (ResourceItemPerLevel2 == val.m_resItem)
+                                } else if (ResourceItemPerLevel2 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel2;
                                         OriginalAmountPerLevel2 = 0;
                                         ScaledAmountPerLevel2 = 0f;
                                         ResourceItemPerLevel2 = null;
                                     }
-                                } else if (ResourceItemPerLevel3 == val.m_resItem)
+                                } else if (ResourceItemPerLevel3 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel3;
                                         OriginalAmountPerLevel3 = 0;
                                         ScaledAmountPerLevel3 = 0f;
                                         ResourceItemPerLevel3 = null;
                                     }
-                                } else if (ResourceItemPerLevel4 == val.m_resItem && val.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == requirement.m_resItem && requirement.m_amountPerLevel >= 1)
                                 {
-                                    val.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    requirement.m_amountPerLevel = OriginalAmountPerLevel4;
                                     OriginalAmountPerLevel4 = 0;
                                     ScaledAmountPerLevel4 = 0f;
                                     ResourceItemPerLevel4 = null;
@@ -1404,9 +1404,9 @@ namespace MoreSkills.ModSkills
                             {
                                 continue;
                             }
-                            foreach (Piece.Requirement val in recipe.m_resources)
+                            foreach (Piece.Requirement requirement in recipe.m_resources)
                             {
-                                if (val == null || val.m_resItem == null)
+                                if (requirement == null || requirement.m_resItem == null)
                                 {
                                     continue;
                                 }
@@ -1414,70 +1414,70 @@ namespace MoreSkills.ModSkills
                                 {
                                     break;
                                 }
-                                if (ResourceItem1 == val.m_resItem)
+                                if (ResourceItem1 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount1;
+                                        requirement.m_amount = OriginalAmount1;
                                         OriginalAmount1 = 0;
                                         ScaledAmount1 = 0f;
                                         ResourceItem1 = null;
                                     }
-                                } else if (ResourceItem2 == val.m_resItem)
+                                } else if (ResourceItem2 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount2;
+                                        requirement.m_amount = OriginalAmount2;
                                         OriginalAmount2 = 0;
                                         ScaledAmount2 = 0f;
                                         ResourceItem2 = null;
                                     }
-                                } else if (ResourceItem3 == val.m_resItem)
+                                } else if (ResourceItem3 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount3;
+                                        requirement.m_amount = OriginalAmount3;
                                         OriginalAmount3 = 0;
                                         ScaledAmount3 = 0f;
                                         ResourceItem3 = null;
                                     }
-                                } else if (ResourceItem4 == val.m_resItem && val.m_amount >= 1)
+                                } else if (ResourceItem4 == requirement.m_resItem && requirement.m_amount >= 1)
                                 {
-                                    val.m_amount = OriginalAmount4;
+                                    requirement.m_amount = OriginalAmount4;
                                     OriginalAmount4 = 0;
                                     ScaledAmount4 = 0f;
                                     ResourceItem4 = null;
                                 }
-                                if (ResourceItemPerLevel1 == val.m_resItem)
+                                if (ResourceItemPerLevel1 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel1;
                                         OriginalAmountPerLevel1 = 0;
                                         ScaledAmountPerLevel1 = 0f;
                                         ResourceItemPerLevel1 = null;
                                     }
-                                } else if (ResourceItemPerLevel2 == val.m_resItem)
+                                } else if (ResourceItemPerLevel2 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel2;
                                         OriginalAmountPerLevel2 = 0;
                                         ScaledAmountPerLevel2 = 0f;
                                         ResourceItemPerLevel2 = null;
                                     }
-                                } else if (ResourceItemPerLevel3 == val.m_resItem)
+                                } else if (ResourceItemPerLevel3 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel3;
                                         OriginalAmountPerLevel3 = 0;
                                         ScaledAmountPerLevel3 = 0f;
                                         ResourceItemPerLevel3 = null;
                                     }
-                                } else if (ResourceItemPerLevel4 == val.m_resItem && val.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == requirement.m_resItem && requirement.m_amountPerLevel >= 1)
                                 {
-                                    val.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    requirement.m_amountPerLevel = OriginalAmountPerLevel4;
                                     OriginalAmountPerLevel4 = 0;
                                     ScaledAmountPerLevel4 = 0f;
                                     ResourceItemPerLevel4 = null;
@@ -1988,9 +1988,9 @@ namespace MoreSkills.ModSkills
                             {
                                 continue;
                             }
-                            foreach (Piece.Requirement val in recipe.m_resources)
+                            foreach (Piece.Requirement requirement in recipe.m_resources)
                             {
-                                if (val == null || val.m_resItem == null)
+                                if (requirement == null || requirement.m_resItem == null)
                                 {
                                     continue;
                                 }
@@ -1998,70 +1998,70 @@ namespace MoreSkills.ModSkills
                                 {
                                     break;
                                 }
-                                if (ResourceItem1 == val.m_resItem)
+                                if (ResourceItem1 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount1;
+                                        requirement.m_amount = OriginalAmount1;
                                         OriginalAmount1 = 0;
                                         ScaledAmount1 = 0f;
                                         ResourceItem1 = null;
                                     }
-                                } else if (ResourceItem2 == val.m_resItem)
+                                } else if (ResourceItem2 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount2;
+                                        requirement.m_amount = OriginalAmount2;
                                         OriginalAmount2 = 0;
                                         ScaledAmount2 = 0f;
                                         ResourceItem2 = null;
                                     }
-                                } else if (ResourceItem3 == val.m_resItem)
+                                } else if (ResourceItem3 == requirement.m_resItem)
                                 {
-                                    if (val.m_amount >= 1)
+                                    if (requirement.m_amount >= 1)
                                     {
-                                        val.m_amount = OriginalAmount3;
+                                        requirement.m_amount = OriginalAmount3;
                                         OriginalAmount3 = 0;
                                         ScaledAmount3 = 0f;
                                         ResourceItem3 = null;
                                     }
-                                } else if (ResourceItem4 == val.m_resItem && val.m_amount >= 1)
+                                } else if (ResourceItem4 == requirement.m_resItem && requirement.m_amount >= 1)
                                 {
-                                    val.m_amount = OriginalAmount4;
+                                    requirement.m_amount = OriginalAmount4;
                                     OriginalAmount4 = 0;
                                     ScaledAmount4 = 0f;
                                     ResourceItem4 = null;
                                 }
-                                if (ResourceItemPerLevel1 == val.m_resItem)
+                                if (ResourceItemPerLevel1 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel1;
                                         OriginalAmountPerLevel1 = 0;
                                         ScaledAmountPerLevel1 = 0f;
                                         ResourceItemPerLevel1 = null;
                                     }
-                                } else if (ResourceItemPerLevel2 == val.m_resItem)
+                                } else if (ResourceItemPerLevel2 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel2;
                                         OriginalAmountPerLevel2 = 0;
                                         ScaledAmountPerLevel2 = 0f;
                                         ResourceItemPerLevel2 = null;
                                     }
-                                } else if (ResourceItemPerLevel3 == val.m_resItem)
+                                } else if (ResourceItemPerLevel3 == requirement.m_resItem)
                                 {
-                                    if (val.m_amountPerLevel >= 1)
+                                    if (requirement.m_amountPerLevel >= 1)
                                     {
-                                        val.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        requirement.m_amountPerLevel = OriginalAmountPerLevel3;
                                         OriginalAmountPerLevel3 = 0;
                                         ScaledAmountPerLevel3 = 0f;
                                         ResourceItemPerLevel3 = null;
                                     }
-                                } else if (ResourceItemPerLevel4 == val.m_resItem && val.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == requirement.m_resItem && requirement.m_amountPerLevel >= 1)
                                 {
-                                    val.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    requirement.m_amountPerLevel = OriginalAmountPerLevel4;
                                     OriginalAmountPerLevel4 = 0;
                                     ScaledAmountPerLevel4 = 0f;
                                     ResourceItemPerLevel4 = null;
@@ -2577,16 +2577,16 @@ namespace MoreSkills.ModSkills
                             {
                                 continue;
                             }
-                            foreach (Piece.Requirement val in recipe.m_resources)
+                            foreach (Piece.Requirement requirement in recipe.m_resources)
                             {
                                 // Requirements with no resource item add nothing.
-                                if (val != null && val.m_resItem != null)
+                                if (requirement != null && requirement.m_resItem != null)
                                 {
                                     // Both the base amount and the per-level amount are added,
                                     // whatever quality is being crafted. For example, requirements
                                     // of 6 + 2 per level and 3 + 1 per level count as 12.
-                                    CraftSkillInc += val.m_amount;
-                                    CraftSkillInc += val.m_amountPerLevel;
+                                    CraftSkillInc += requirement.m_amount;
+                                    CraftSkillInc += requirement.m_amountPerLevel;
                                 }
                             }
                         }
@@ -2602,9 +2602,9 @@ namespace MoreSkills.ModSkills
                             {
                                 continue;
                             }
-                            foreach (Piece.Requirement val2 in recipe2.m_resources)
+                            foreach (Piece.Requirement requirement2 in recipe2.m_resources)
                             {
-                                if (val2 == null || val2.m_resItem == null)
+                                if (requirement2 == null || requirement2.m_resItem == null)
                                 {
                                     continue;
                                 }
@@ -2612,70 +2612,70 @@ namespace MoreSkills.ModSkills
                                 {
                                     break;
                                 }
-                                if (ResourceItem1 == val2.m_resItem)
+                                if (ResourceItem1 == requirement2.m_resItem)
                                 {
-                                    if (val2.m_amount >= 1)
+                                    if (requirement2.m_amount >= 1)
                                     {
-                                        val2.m_amount = OriginalAmount1;
+                                        requirement2.m_amount = OriginalAmount1;
                                         OriginalAmount1 = 0;
                                         ScaledAmount1 = 0f;
                                         ResourceItem1 = null;
                                     }
-                                } else if (ResourceItem2 == val2.m_resItem)
+                                } else if (ResourceItem2 == requirement2.m_resItem)
                                 {
-                                    if (val2.m_amount >= 1)
+                                    if (requirement2.m_amount >= 1)
                                     {
-                                        val2.m_amount = OriginalAmount2;
+                                        requirement2.m_amount = OriginalAmount2;
                                         OriginalAmount2 = 0;
                                         ScaledAmount2 = 0f;
                                         ResourceItem2 = null;
                                     }
-                                } else if (ResourceItem3 == val2.m_resItem)
+                                } else if (ResourceItem3 == requirement2.m_resItem)
                                 {
-                                    if (val2.m_amount >= 1)
+                                    if (requirement2.m_amount >= 1)
                                     {
-                                        val2.m_amount = OriginalAmount3;
+                                        requirement2.m_amount = OriginalAmount3;
                                         OriginalAmount3 = 0;
                                         ScaledAmount3 = 0f;
                                         ResourceItem3 = null;
                                     }
-                                } else if (ResourceItem4 == val2.m_resItem && val2.m_amount >= 1)
+                                } else if (ResourceItem4 == requirement2.m_resItem && requirement2.m_amount >= 1)
                                 {
-                                    val2.m_amount = OriginalAmount4;
+                                    requirement2.m_amount = OriginalAmount4;
                                     OriginalAmount4 = 0;
                                     ScaledAmount4 = 0f;
                                     ResourceItem4 = null;
                                 }
-                                if (ResourceItemPerLevel1 == val2.m_resItem)
+                                if (ResourceItemPerLevel1 == requirement2.m_resItem)
                                 {
-                                    if (val2.m_amountPerLevel >= 1)
+                                    if (requirement2.m_amountPerLevel >= 1)
                                     {
-                                        val2.m_amountPerLevel = OriginalAmountPerLevel1;
+                                        requirement2.m_amountPerLevel = OriginalAmountPerLevel1;
                                         OriginalAmountPerLevel1 = 0;
                                         ScaledAmountPerLevel1 = 0f;
                                         ResourceItemPerLevel1 = null;
                                     }
-                                } else if (ResourceItemPerLevel2 == val2.m_resItem)
+                                } else if (ResourceItemPerLevel2 == requirement2.m_resItem)
                                 {
-                                    if (val2.m_amountPerLevel >= 1)
+                                    if (requirement2.m_amountPerLevel >= 1)
                                     {
-                                        val2.m_amountPerLevel = OriginalAmountPerLevel2;
+                                        requirement2.m_amountPerLevel = OriginalAmountPerLevel2;
                                         OriginalAmountPerLevel2 = 0;
                                         ScaledAmountPerLevel2 = 0f;
                                         ResourceItemPerLevel2 = null;
                                     }
-                                } else if (ResourceItemPerLevel3 == val2.m_resItem)
+                                } else if (ResourceItemPerLevel3 == requirement2.m_resItem)
                                 {
-                                    if (val2.m_amountPerLevel >= 1)
+                                    if (requirement2.m_amountPerLevel >= 1)
                                     {
-                                        val2.m_amountPerLevel = OriginalAmountPerLevel3;
+                                        requirement2.m_amountPerLevel = OriginalAmountPerLevel3;
                                         OriginalAmountPerLevel3 = 0;
                                         ScaledAmountPerLevel3 = 0f;
                                         ResourceItemPerLevel3 = null;
                                     }
-                                } else if (ResourceItemPerLevel4 == val2.m_resItem && val2.m_amountPerLevel >= 1)
+                                } else if (ResourceItemPerLevel4 == requirement2.m_resItem && requirement2.m_amountPerLevel >= 1)
                                 {
-                                    val2.m_amountPerLevel = OriginalAmountPerLevel4;
+                                    requirement2.m_amountPerLevel = OriginalAmountPerLevel4;
                                     OriginalAmountPerLevel4 = 0;
                                     ScaledAmountPerLevel4 = 0f;
                                     ResourceItemPerLevel4 = null;
