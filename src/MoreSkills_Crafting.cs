@@ -146,9 +146,9 @@ namespace MoreSkills.ModSkills
                         float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            // Unity's == treats destroyed objects as null as well. Recipes with no
+                            // Unity's null check treats destroyed objects as null as well. Recipes with no
                             // item cannot match the selection and are passed over.
-                            if (!(recipe == null) && !(recipe.m_item == null))
+                            if (recipe != null && recipe.m_item != null)
                             {
                                 // A midpoint of 0 would make 100 / midpoint infinite. The loop
                                 // stops at the first valid recipe, before any cost or slot is
@@ -338,7 +338,7 @@ namespace MoreSkills.ModSkills
                         float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe2 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe2 == null) && !(recipe2.m_item == null))
+                            if (recipe2 != null && recipe2.m_item != null)
                             {
                                 // A midpoint of 100 would make 100 / (100 − midpoint) infinite.
                                 // The loop stops before any cost or slot is touched.
@@ -505,7 +505,7 @@ namespace MoreSkills.ModSkills
                         // a whole number, so a midpoint with a fraction never reaches this branch.
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe3 == null) && !(recipe3.m_item == null))
+                            if (recipe3 != null && recipe3.m_item != null)
                             {
                                 // There is no midpoint guard in this branch, since nothing is
                                 // divided.
@@ -679,7 +679,7 @@ namespace MoreSkills.ModSkills
                     // selection.
                     foreach (Recipe recipe in MoreSkills_Instances._objectDB.m_recipes)
                     {
-                        if (!(recipe == null) && !(recipe.m_item == null))
+                        if (recipe != null && recipe.m_item != null)
                         {
                             // Only the recipe recorded in OverriddenItem is restored. With OverriddenItem null, no
                             // recipe matches, because recipes with a null item were skipped above.
@@ -805,7 +805,7 @@ namespace MoreSkills.ModSkills
                     // check.
                     foreach (Recipe recipe in MoreSkills_Instances._objectDB.m_recipes)
                     {
-                        if (!(recipe == null) && !(recipe.m_item == null))
+                        if (recipe != null && recipe.m_item != null)
                         {
                             // With OverriddenItem null, for example on the first selection, no recipe
                             // matches and nothing is restored.
@@ -907,7 +907,7 @@ namespace MoreSkills.ModSkills
                         float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe2 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe2 == null) && !(recipe2.m_item == null))
+                            if (recipe2 != null && recipe2.m_item != null)
                             {
                                 // Stops the loop before the infinite 100 / midpoint term is used.
                                 if (MoreSkills_Config.CraftingMiddleLevel.Value == 0f)
@@ -1071,7 +1071,7 @@ namespace MoreSkills.ModSkills
                         float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe3 == null) && !(recipe3.m_item == null))
+                            if (recipe3 != null && recipe3.m_item != null)
                             {
                                 // Stops the loop before the infinite 100 / (100 − midpoint) term
                                 // is used.
@@ -1229,7 +1229,7 @@ namespace MoreSkills.ModSkills
                         // are still recorded.
                         foreach (Recipe recipe4 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe4 == null) && !(recipe4.m_item == null))
+                            if (recipe4 != null && recipe4.m_item != null)
                             {
                                 if (recipe4.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
@@ -1396,7 +1396,7 @@ namespace MoreSkills.ModSkills
                 {
                     foreach (Recipe recipe in MoreSkills_Instances._objectDB.m_recipes)
                     {
-                        if (!(recipe == null) && !(recipe.m_item == null))
+                        if (recipe != null && recipe.m_item != null)
                         {
                             // Only the recipe recorded in OverriddenItem is restored; with OverriddenItem null,
                             // nothing is.
@@ -1496,7 +1496,7 @@ namespace MoreSkills.ModSkills
                         float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe2 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe2 == null) && !(recipe2.m_item == null))
+                            if (recipe2 != null && recipe2.m_item != null)
                             {
                                 // Stops the loop before the infinite 100 / midpoint term is used.
                                 if (MoreSkills_Config.CraftingMiddleLevel.Value == 0f)
@@ -1655,7 +1655,7 @@ namespace MoreSkills.ModSkills
                         float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe3 == null) && !(recipe3.m_item == null))
+                            if (recipe3 != null && recipe3.m_item != null)
                             {
                                 // Stops the loop before the infinite 100 / (100 − midpoint) term
                                 // is used.
@@ -1813,7 +1813,7 @@ namespace MoreSkills.ModSkills
                         // a later restore has them.
                         foreach (Recipe recipe4 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe4 == null) && !(recipe4.m_item == null))
+                            if (recipe4 != null && recipe4.m_item != null)
                             {
                                 if (recipe4.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
@@ -1980,7 +1980,7 @@ namespace MoreSkills.ModSkills
                 {
                     foreach (Recipe recipe in MoreSkills_Instances._objectDB.m_recipes)
                     {
-                        if (!(recipe == null) && !(recipe.m_item == null))
+                        if (recipe != null && recipe.m_item != null)
                         {
                             // Only the recipe recorded in OverriddenItem is restored; with OverriddenItem null,
                             // nothing is.
@@ -2080,7 +2080,7 @@ namespace MoreSkills.ModSkills
                         float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe2 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe2 == null) && !(recipe2.m_item == null))
+                            if (recipe2 != null && recipe2.m_item != null)
                             {
                                 // Stops the loop before the infinite 100 / midpoint term is used.
                                 if (MoreSkills_Config.CraftingMiddleLevel.Value == 0f)
@@ -2239,7 +2239,7 @@ namespace MoreSkills.ModSkills
                         float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe3 == null) && !(recipe3.m_item == null))
+                            if (recipe3 != null && recipe3.m_item != null)
                             {
                                 // Stops the loop before the infinite 100 / (100 − midpoint) term
                                 // is used.
@@ -2397,7 +2397,7 @@ namespace MoreSkills.ModSkills
                         // a later restore has them.
                         foreach (Recipe recipe4 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe4 == null) && !(recipe4.m_item == null))
+                            if (recipe4 != null && recipe4.m_item != null)
                             {
                                 if (recipe4.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
@@ -2569,7 +2569,7 @@ namespace MoreSkills.ModSkills
                     // still yields skill at its normal cost.
                     foreach (Recipe recipe in MoreSkills_Instances._objectDB.m_recipes)
                     {
-                        if (!(recipe == null) && !(recipe.m_item == null))
+                        if (recipe != null && recipe.m_item != null)
                         {
                             // Counting follows the current selection, not OverriddenItem. The costs counted
                             // are the ones this recipe holds now.
@@ -2595,7 +2595,7 @@ namespace MoreSkills.ModSkills
                     // read from the unscaled costs.
                     foreach (Recipe recipe2 in MoreSkills_Instances._objectDB.m_recipes)
                     {
-                        if (!(recipe2 == null) && !(recipe2.m_item == null))
+                        if (recipe2 != null && recipe2.m_item != null)
                         {
                             // Only the recipe recorded in OverriddenItem is restored.
                             if (recipe2.m_item != OverriddenItem)
@@ -2696,7 +2696,7 @@ namespace MoreSkills.ModSkills
                         float costMultiplier = MoreSkills_Config.CraftingLevelMultiplier.Value - craftingLevel / 100f * (100f / MoreSkills_Config.CraftingMiddleLevel.Value) * (MoreSkills_Config.CraftingLevelMultiplier.Value - 1f);
                         foreach (Recipe recipe3 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe3 == null) && !(recipe3.m_item == null))
+                            if (recipe3 != null && recipe3.m_item != null)
                             {
                                 // Stops the loop before the infinite 100 / midpoint term is used.
                                 if (MoreSkills_Config.CraftingMiddleLevel.Value == 0f)
@@ -2859,7 +2859,7 @@ namespace MoreSkills.ModSkills
                         float costDivisor = 1f + (craftingLevel - MoreSkills_Config.CraftingMiddleLevel.Value) / 100f * (100f / (100f - MoreSkills_Config.CraftingMiddleLevel.Value)) * (MoreSkills_Config.CraftingLevelDivider.Value - 1f);
                         foreach (Recipe recipe4 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe4 == null) && !(recipe4.m_item == null))
+                            if (recipe4 != null && recipe4.m_item != null)
                             {
                                 // Stops the loop before the infinite 100 / (100 − midpoint) term
                                 // is used.
@@ -3017,7 +3017,7 @@ namespace MoreSkills.ModSkills
                         // the next restore has them.
                         foreach (Recipe recipe5 in MoreSkills_Instances._objectDB.m_recipes)
                         {
-                            if (!(recipe5 == null) && !(recipe5.m_item == null))
+                            if (recipe5 != null && recipe5.m_item != null)
                             {
                                 if (recipe5.m_item == MoreSkills_Instances._inventoryGui.m_selectedRecipe.Key.m_item)
                                 {
