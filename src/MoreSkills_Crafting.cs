@@ -3168,7 +3168,7 @@ namespace MoreSkills.ModSkills
                     // The gain is the summed materials × CraftingSkillIncreaseMultiplier / 10. For
                     // example, 12 counted materials with a multiplier of 1.5 pass 1.8 to
                     // RaiseSkill.
-                    MoreSkills_Instances._player.RaiseSkill(MoreSkills_Crafting.CraftingSkill, CraftSkillInc * MoreSkills_Config.CraftingSkillIncreaseMultiplier.Value / 10f);
+                    MoreSkills_Instances._player.RaiseSkill(CraftingSkill, CraftSkillInc * MoreSkills_Config.CraftingSkillIncreaseMultiplier.Value / 10f);
                     // CraftSkillInc is static and built up with +=, so it is zeroed here.
                     // Otherwise the next craft would add onto this one.
                     CraftSkillInc = 0f;
